@@ -61,6 +61,7 @@ namespace TalteRo {
 
         bool m_operationCompleted;
         bool m_operationSuccessful;
+        int m_bytesRead;
 
         protected MsoIOBinaryWriter m_outputBufferWriter;
 
@@ -176,22 +177,26 @@ namespace TalteRo {
         }
 
         private void ReadData(out byte[] data, int offset, int length) {
-            m_operationCompleted = false;
-            m_operationSuccessful = false;
             data = new byte[length];
-            // A single BeginRead is issued, so the body is taken from one read completion only.
-            m_pipe.BeginRead(data, offset, length, EndReadCallback, m_pipe);
-            DateTime start_time = DateTime.Now;
-            while ((m_pipe != null) && m_pipe.IsConnected && !m_operationCompleted) {
-                ProcessApplicationEvents();
-                if ((DateTime.Now - start_time).TotalMilliseconds > s_timeoutMilliseconds) {
-                    return;
+            // One read may complete with fewer bytes than asked, so reads go on until all arrived.
+            for (; offset < length; offset += m_bytesRead) {
+                m_operationCompleted = false;
+                m_operationSuccessful = false;
+                m_pipe.BeginRead(data, offset, length - offset, EndReadCallback, m_pipe);
+                DateTime start_time = DateTime.Now;
+                while ((m_pipe != null) && m_pipe.IsConnected && !m_operationCompleted) {
+                    ProcessApplicationEvents();
+                    if ((DateTime.Now - start_time).TotalMilliseconds > s_timeoutMilliseconds) {
+                        return;
+                    }
                 }
+                if (!m_operationSuccessful) { return; }
             }
         }
         private void EndReadCallback(IAsyncResult result) {
             if (m_pipe != null) {
                 int bytes_read = m_pipe.EndRead(result);
+                m_bytesRead = bytes_read;
                 // Zero bytes means the peer closed the pipe, which is treated as failure.
                 if (bytes_read > 0) { m_operationSuccessful = true; }
             }

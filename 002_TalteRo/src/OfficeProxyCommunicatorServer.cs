@@ -106,7 +106,7 @@ namespace TalteRo {
         private void StartServer() {
             m_pipeServer = new NamedPipeServerStream(GetPipeNamePrefix() + m_pipeName,
                                                      PipeDirection.InOut, 10,
-                                                     PipeTransmissionMode.Message,
+                                                     PipeTransmissionMode.Byte,
                                                      PipeOptions.Asynchronous);
             m_pipe = m_pipeServer;
         }

@@ -5,7 +5,6 @@ namespace TalteRo
     using System.IO;
     using Microsoft.Office.Core;
     using Microsoft.Office.Interop.Excel;
-    using MsoIO;
     using Shape = Microsoft.Office.Interop.Excel.Shape;
     using ShapeRange = Microsoft.Office.Interop.Excel.ShapeRange;
 
