@@ -1,8 +1,37 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using TalteRo;
 using Xunit;
 
 namespace Tests {
+    public class PipeTests {
+        [Fact]
+        public void RequestRunsThroughTheHelperProgram() {
+            OfficeProxyCommunicatorServer server = new OfficeProxyCommunicatorServer("any.xlsx");
+            Assert.True(server.IsOfficeProxyFound());
+            server.PerformRequest(OfficeProxyCommunicator.eRequest.Excel_getUserTemporaryPath);
+            Assert.Equal(Path.GetTempPath(), server.ExtractString().str());
+        }
+
+        [Fact]
+        public void ParameterAndAnswerAsLargeAsAnImageArriveWhole() {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            Microsoft.Office.Interop.Excel.Workbook book = new Microsoft.Office.Interop.Excel.Application().Workbooks.Add(Type.Missing);
+            book.SaveAs(file, Microsoft.Office.Interop.Excel.XlFileFormat.xlOpenXMLWorkbook);
+            book.Close(false);
+            // 300 x 300 pixels of 4 bytes
+            string xml = "<AutoFormMappingParameters>" + new string('x', 300 * 300 * 4) + "</AutoFormMappingParameters>";
+
+            OfficeProxyCommunicatorServer server = new OfficeProxyCommunicatorServer(file);
+            server.OpenParameterWriter().WriteString(xml);
+            server.PerformRequest(OfficeProxyCommunicator.eRequest.Excel_writeExcelRangeParameterXML);
+            Assert.True(server.ExtractBool().flag());
+            server.PerformRequest(OfficeProxyCommunicator.eRequest.Excel_getExcelRangeParameterXML);
+            Assert.Equal(xml, server.ExtractString().str());
+        }
+    }
+
     public class MsoIOBinaryTests {
         [Fact]
         public void ReaderReadsBackWhatTheWriterWrote() {

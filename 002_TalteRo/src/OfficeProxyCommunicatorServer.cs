@@ -51,7 +51,7 @@ namespace TalteRo {
         }
 
         private string GetClientExePath() {
-            return Application.StartupPath + "\\AFReportMSOffice.exe";
+            return Path.Combine(Application.StartupPath, "AFReportMSOffice.exe");
         }
 
         public bool IsOfficeProxyFound() {

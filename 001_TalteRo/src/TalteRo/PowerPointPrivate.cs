@@ -271,10 +271,8 @@ namespace TalteRo
         {
             try
             {
-                // PowerPoint is created late-bound from its COM class id, so a new application
-                // instance is started for each object.
-                Type pptType = System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B"));
-                m_pptApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(pptType);
+                // A new application instance is started for each object.
+                m_pptApp = new Microsoft.Office.Interop.PowerPoint.Application();
                 m_ppts = m_pptApp.Presentations;
                 // A path that does not exist yet creates a new, windowless deck. It is written to
                 // that path later by saveAndcloseFile.
