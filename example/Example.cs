@@ -36,7 +36,7 @@ namespace Example {
             excel.PerformRequest(OfficeProxyCommunicator.eRequest.Excel_getSheetNames);
             Console.WriteLine("Excel sheets of " + workbook + ": " + string.Join(", ", excel.ExtractRawStringList()));
 
-            MsoIOPages pages = new PowerPointProxy(presentation).loadTemplate("");
+            MsoIOPages pages = new PowerPointProxy(presentation).loadTemplate("MP");
             foreach (MsoIOPage page in pages.getPages()) {
                 Console.WriteLine("PowerPoint page of " + presentation + ": " + page.name() + " with " + page.placeholders().Count + " placeholder(s)");
             }

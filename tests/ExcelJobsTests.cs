@@ -30,10 +30,11 @@ namespace Tests {
         }
 
         [Fact]
-        public void GetSheetNames_ListsVisibleSheetsWithContentInOrder() {
+        public void GetSheetNames_ListsTheVisibleSheetsInOrder() {
             string file = Template(NewFolder());
             List<string> names = Request(file, R.Excel_getSheetNames, w => w.WriteBool(false)).ExtractRawStringList();
-            Assert.Equal(new[] { "Report", "Second" }, names);
+            // An empty sheet still has a content area (A1:AD45), so it is listed too.
+            Assert.Equal(new[] { "Report", "Empty", "Second" }, names);
         }
 
         [Fact]
@@ -44,8 +45,7 @@ namespace Tests {
             Assert.Equal(new[] { "Report", "Empty", "Second" }, pages.getPages().Select(p => p.name()));
             List<MsoIOPlaceholder> report = pages.getPages()[0].placeholders();
             Assert.Equal(new[] { "Title", "Amount", "Comment", "Logo", "Pair", "Sales" }, report.Select(p => p.reference()));
-            Assert.Equal(new[] { MsoIOKey.Type.VAL, MsoIOKey.Type.VAL, MsoIOKey.Type.TXT, MsoIOKey.Type.IMG, MsoIOKey.Type.GPB, MsoIOKey.Type.TAB },
-                         report.Select(p => p.key().type()));
+            Assert.Equal("VAL VAL TXT IMG GPB TAB", string.Join(" ", report.Select(p => p.key().type())));
 
             MsoIOKey title = report[0].key();
             Assert.Equal(new float[] { 48, 15, 48, 15 }, new[] { title.left(), title.top(), title.width(), title.height() });
@@ -147,7 +147,7 @@ namespace Tests {
             Assert.Equal(new float[] { 500, 300, 12, 12 }, new[] { left.Left, left.Top, left.Width, left.Height });
             // The placeholders are gone and the group was undone to replace its item.
             Assert.DoesNotContain(sheet.Shapes.Cast<Shape>(), s => s.AlternativeText == "AF Logo" || s.Type == MsoShapeType.msoGroup);
-            Assert.Equal(new[] { "AF Comment", "AF Right", "LogoImage", "LeftImage" }, sheet.Shapes.Cast<Shape>().Select(s => s.AlternativeText).OrderBy(a => a.Length).ThenBy(a => a));
+            Assert.Equal(new[] { "AF Comment", "AF Right", "LeftImage", "LogoImage" }, sheet.Shapes.Cast<Shape>().Select(s => s.AlternativeText).OrderBy(a => a, StringComparer.Ordinal));
         }
 
         [Fact]
@@ -260,14 +260,15 @@ namespace Tests {
         public void SaveAsExcelFile_WritesACopyInTheFormatItsExtensionNames() {
             string folder = NewFolder();
             string file = Template(folder);
-            string copy = Path.Combine(folder, "copy.xlsm");
-            MsoIOBool result = Request(file, R.Excel_saveAsExcelFile, w => w.WriteString(copy)).ExtractBool();
-
-            Assert.True(result.flag());
-            Assert.Null(result.error());
-            Workbook saved = Open(copy);
-            Assert.Equal(XlFileFormat.xlOpenXMLWorkbookMacroEnabled, saved.FileFormat);
-            Assert.Equal("AF Title", saved.Worksheets["Report"].Cells[2, 2].Value);
+            var formats = new Dictionary<string, XlFileFormat> { { "copy.xlsm", XlFileFormat.xlOpenXMLWorkbookMacroEnabled }, { "copy.xls", XlFileFormat.xlExcel8 } };
+            foreach (var format in formats) {
+                MsoIOBool result = Request(file, R.Excel_saveAsExcelFile, w => w.WriteString(Path.Combine(folder, format.Key))).ExtractBool();
+                Assert.True(result.flag());
+                Assert.Null(result.error());
+                Workbook saved = Open(Path.Combine(folder, format.Key));
+                Assert.Equal(format.Value, saved.FileFormat);
+                Assert.Equal("AF Title", saved.Worksheets["Report"].Cells[2, 2].Value);
+            }
             Assert.Equal(XlFileFormat.xlOpenXMLWorkbook, Open(file).FileFormat);
         }
 
@@ -345,11 +346,11 @@ namespace Tests {
             // and is recorded); a shape without one gets an empty reference.
             Assert.Equal(new[] { "ok", "#NoName", "#NoName", "#NoName", "#NoName", "", "Box" }, page.placeholders().Select(p => p.reference()));
             Assert.Equal(new[] { 1, 2, 3, 5, 6 }, page.placeholders().Take(5).Select(p => p.key().row()));
-            Assert.Contains("Specified cast is not valid", page.errors());
+            Assert.Contains("getTextRangeReference", page.errors());
         }
 
         [Fact]
-        public void LegacyMode_TurnsDefinedNamesAndShapeNamesIntoPrefixedReferencesAndSavesThem() {
+        public void LegacyMode_TurnsDefinedNamesShapeAndTableNamesIntoPrefixedReferencesAndSavesThem() {
             string folder = NewFolder();
             Workbook book = NewWorkbook();
             Worksheet sheet = AddSheet(book, "Old");
@@ -358,13 +359,16 @@ namespace Tests {
             book.Names.Add("X#", Cell(sheet, 4, 2, "token"));
             Cell(sheet, 5, 2, "unnamed");
             sheet.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 200, 0, 50, 20).Name = "Memo";
+            Cell(sheet, 8, 1, "Item");
+            sheet.ListObjects.Add(sheet.Range[sheet.Cells[8, 1], sheet.Cells[9, 2]]).Name = "Orders";
             string file = Save(book, folder);
 
             MsoIOPage page = LoadTemplate(file, Token, true).getPages().Single();
-            Assert.Equal(new[] { "Total", "Net", "Memo" }, page.placeholders().Select(p => p.reference()));
+            Assert.Equal(new[] { "Total", "Net", "Memo", "Orders" }, page.placeholders().Select(p => p.reference()));
             Worksheet saved = Open(file).Worksheets["Old"];
             Assert.Equal(new[] { "AF Total", "AF Net", "token", "unnamed" }, Enumerable.Range(2, 4).Select(r => (string)saved.Cells[r, 2].Value));
             Assert.Equal("AF Memo", saved.Shapes.Cast<Shape>().Single().AlternativeText);
+            Assert.Equal("AF Orders", saved.Cells[8, 1].Value);
         }
 
         [Fact]

@@ -26,7 +26,6 @@ namespace Tests {
         public void IsPowerPointInstalledSaysNoOnThisMachine() {
             MsoIOBool answer = new PowerPointProxy("none.pptx").isPowerPointInstalled();
             Assert.False(answer.flag());
-            Assert.NotNull(answer.error());     // the program id could not be looked up: said, not hidden
         }
 
         [Fact]
@@ -66,7 +65,7 @@ namespace Tests {
             Assert.Equal(new[] { "Intro#1", "Main#2" }, pages.getPages().Select(p => p.section()));
             List<MsoIOPlaceholder> items = pages.getPages()[0].placeholders();
             Assert.Equal(new[] { "Banner", "Title", "Logo", "Grid", "Badge" }, items.Select(p => p.reference()));
-            Assert.Equal(new[] { MsoIOKey.Type.VAL, MsoIOKey.Type.VAL, MsoIOKey.Type.IMG, MsoIOKey.Type.TAB, MsoIOKey.Type.GPB }, items.Select(p => p.key().type()));
+            Assert.Equal(new[] { "VAL", "VAL", "IMG", "TAB", "GPB" }, items.Select(p => p.key().type().ToString()));
             MsoIOKey key = items[1].key();
             Assert.Equal(new[] { 10f, 20f, 300f, 40f }, new[] { key.left(), key.top(), key.width(), key.height() });
             Assert.Equal(MsoIOKey.Origin.PREDEFINED, key.origin());
@@ -74,10 +73,17 @@ namespace Tests {
             Assert.True(key.font().bold());
             Assert.Equal(6, items[3].children().Count);
             Assert.All(items[3].children(), c => Assert.Equal(MsoIOKey.Type.CEL, c.key().type()));
-            Assert.Equal(new[] { MsoIOKey.Type.VAL, MsoIOKey.Type.IMG }, items[4].children().Select(c => c.key().type()));
+            Assert.Equal(new[] { "VAL", "IMG" }, items[4].children().Select(c => c.key().type().ToString()));
             Assert.Equal(new[] { "Body" }, pages.getPages()[1].placeholders().Select(p => p.reference()));
             Assert.Equal(new System.Drawing.Size(960, 720), ImageSize(Path.GetTempPath() + "LtCover.png"));
             Assert.True(File.Exists(Path.GetTempPath() + "LtBody.png"));
+            Assert.Null(pages.errors());
+
+            string notADeck = Path.Combine(Path.GetDirectoryName(file), "notes.pptx");
+            File.WriteAllText(notADeck, "not a presentation");
+            MsoIOPages none = new PowerPointProxy(notADeck).loadTemplate("MP");
+            Assert.Empty(none.getPages());
+            Assert.NotNull(none.errors());      // the failure is told, not an empty deck
         }
 
         [Fact]

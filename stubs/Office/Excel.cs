@@ -11,7 +11,7 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Excel {
     public enum XlFileFormat {
-        xlOpenXMLWorkbook, xlOpenXMLWorkbookMacroEnabled, xlTemplate, xlOpenXMLTemplate, xlOpenXMLTemplateMacroEnabled
+        xlOpenXMLWorkbook, xlOpenXMLWorkbookMacroEnabled, xlExcel8, xlTemplate, xlOpenXMLTemplate, xlOpenXMLTemplateMacroEnabled
     }
     public enum XlPlatform { xlWindows }
     public enum XlSaveAsAccessMode { xlExclusive }
@@ -52,12 +52,10 @@ namespace Microsoft.Office.Interop.Excel {
         public XlWindowView View { get { return m_book.ActiveSheet.View; } set { m_book.ActiveSheet.View = value; } }
     }
 
-    public class Workbooks : IEnumerable {
+    public class Workbooks {
         Application m_app;
         internal List<Workbook> List = new List<Workbook>();
         internal Workbooks(Application app) { m_app = app; }
-
-        public int Count { get { return List.Count; } }
 
         /// <summary>A new workbook with one sheet, not yet saved anywhere.</summary>
         public Workbook Add(object Template) {
@@ -82,8 +80,6 @@ namespace Microsoft.Office.Interop.Excel {
             m_app.Active = book;
             return book;
         }
-
-        public IEnumerator GetEnumerator() { return new List<Workbook>(List).GetEnumerator(); }
     }
 
     public class Workbook {
@@ -104,7 +100,7 @@ namespace Microsoft.Office.Interop.Excel {
         public Names Names { get; private set; }
         public CustomXMLParts CustomXMLParts { get; private set; }
         public XlFileFormat FileFormat { get; internal set; }
-        public string FullName { get; internal set; }
+        internal string FullName;
 
         // Excel takes Windows paths: on this machine backslashes stand for the separator.
         internal static string LocalPath(string file) {
@@ -173,20 +169,16 @@ namespace Microsoft.Office.Interop.Excel {
     }
 
     /// <summary>Defined names of the workbook, each referring to a cell area of a sheet.</summary>
-    public class Names : IEnumerable {
+    public class Names {
         Workbook m_book;
         internal List<DefinedName> List = new List<DefinedName>();
         internal Names(Workbook book) { m_book = book; }
-
-        public int Count { get { return List.Count; } }
 
         public DefinedName Add(string Name, Range RefersTo) {
             DefinedName name = new DefinedName(Name, RefersTo.Sheet, RefersTo.R1, RefersTo.C1, RefersTo.R2, RefersTo.C2);
             List.Add(name);
             return name;
         }
-
-        public IEnumerator GetEnumerator() { return new List<DefinedName>(List).GetEnumerator(); }
     }
 
     public class DefinedName {

@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Excel {
     internal class Cell {
         internal object Value;
         internal object NumberFormat = "General";
-        internal int HorizontalAlignment = 1;
+        internal int HorizontalAlignment = 1;   // general
         internal Font Font;
 
         internal Cell Clone() {
@@ -41,7 +41,17 @@ namespace Microsoft.Office.Interop.Excel {
 
         internal Worksheet(Workbook book, string name) { Book = book; Name = name; }
 
-        public string Name { get; set; }
+        string m_name;
+
+        /// <summary>Unique in the workbook, whatever the case.</summary>
+        public string Name {
+            get { return m_name; }
+            set {
+                if (Book.SheetList.Exists(s => s != this && string.Equals(s.Name, value, StringComparison.OrdinalIgnoreCase)))
+                    throw new COMException("That name is already taken.", unchecked((int)0x800A03EC));
+                m_name = value;
+            }
+        }
         public XlSheetVisibility Visible { get; set; } = XlSheetVisibility.xlSheetVisible;
         public int Index { get { return Book.SheetList.IndexOf(this) + 1; } }
         public Range Cells { get { return new Range(this, 1, 1, MaxRows, MaxColumns); } }
@@ -163,12 +173,13 @@ namespace Microsoft.Office.Interop.Excel {
             return cell != null ? cell.Value : null;
         }
 
-        /// <summary>Text that reads as a number is kept as a number; empty text clears the cell.</summary>
+        /// <summary>Numbers, and text that reads as one, are kept as doubles; empty text clears the cell.</summary>
         public void set_Value(object RangeValueDataType, object value) {
             string text = value as string;
             double number;
             if (text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out number)) value = number;
             else if (text != null && text.Length == 0) value = null;
+            else if (value is int || value is long || value is float || value is decimal) value = Convert.ToDouble(value);
             foreach (var p in Positions()) {
                 Cell cell = Sheet.GetCell(p.Item1, p.Item2, value != null);
                 if (cell != null) cell.Value = value;
@@ -311,7 +322,7 @@ namespace Microsoft.Office.Interop.Excel {
         public IEnumerator GetEnumerator() { return new List<Shape>(m_list).GetEnumerator(); }
     }
 
-    public class ShapeRange : IEnumerable {
+    public class ShapeRange {
         Worksheet m_sheet;
         List<Shape> m_list;
         internal ShapeRange(Worksheet sheet, List<Shape> list) { m_sheet = sheet; m_list = list; }
@@ -329,16 +340,13 @@ namespace Microsoft.Office.Interop.Excel {
             m_sheet.ShapeList.Insert(index, group);
             return group;
         }
-
-        public IEnumerator GetEnumerator() { return new List<Shape>(m_list).GetEnumerator(); }
     }
 
-    public class GroupShapes : IEnumerable {
+    public class GroupShapes {
         Shape m_group;
         internal GroupShapes(Shape group) { m_group = group; }
         public int Count { get { return m_group.Children.Count; } }
         public Shape Item(object Index) { return m_group.Children[Convert.ToInt32(Index) - 1]; }
-        public IEnumerator GetEnumerator() { return new List<Shape>(m_group.Children).GetEnumerator(); }
     }
 
     /// <summary>A drawing on a sheet; geometry in points, absolute on the sheet also inside a group.</summary>

@@ -107,7 +107,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
 
         // The items take the group's place in its z-order.
         public ShapeRange Ungroup() {
-            GroupShapes items = GroupItems;
+            _ = GroupItems;     // throws unless this is a group
             m_owner.List.InsertRange(m_owner.List.IndexOf(this), m_items.List);
             m_items.List.ForEach(s => s.m_owner = m_owner);
             Delete();

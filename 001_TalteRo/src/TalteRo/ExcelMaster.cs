@@ -26,9 +26,7 @@ namespace TalteRo
             {
                 m_misVal = Type.Missing;
                 m_formats = new Dictionary<string, XlFileFormat>();
-                // xls is mapped to the xlsx format, so saving with an .xls name writes OpenXML
-                // content.
-                m_formats["xls"] = XlFileFormat.xlOpenXMLWorkbook;
+                m_formats["xls"] = XlFileFormat.xlExcel8;
                 m_formats["xlsx"] = XlFileFormat.xlOpenXMLWorkbook;
                 m_formats["xlsm"] = XlFileFormat.xlOpenXMLWorkbookMacroEnabled;
                 m_formats["xlt"] = XlFileFormat.xlTemplate;

@@ -50,8 +50,8 @@ namespace TalteRo
                     {
                         MsoIOPage page = loadSlide(slide, token, ref is_master_slide);
                         page_collection.addPage(page);
-                        // Export errors go into the local error string, which is passed only to
-                        // closePowerPoint and never attached to a page.
+                        // Export errors go into the local error string, which is attached to the
+                        // collection at the end and never to a page.
                         m_private.exportSlideAsImage(slide, ref error);
                         m_private.getUtil().releaseObject(slide);
                     }
@@ -71,6 +71,7 @@ namespace TalteRo
 
             // Runs whether or not loading failed, so PowerPoint is always closed before returning.
             m_private.closePowerPoint(ref error);
+            page_collection.addError(error);
             return page_collection;
         }
 
