@@ -95,7 +95,7 @@ namespace Microsoft.Office.Interop.Excel {
             book.FileFormat = Enum<XlFileFormat>(root, "format");
             foreach (XElement s in root.Elements("sheet")) {
                 Worksheet sheet = new Worksheet(book, (string)s.Attribute("name")) {
-                    Visible = Enum<XlSheetVisibility>(s, "visible"), View = Enum<XlWindowView>(s, "view"), ShapeIds = Int(s, "ids")
+                    Visible = Enum<XlSheetVisibility>(s, "visible"), View = Enum<XlWindowView>(s, "view")
                 };
                 foreach (XElement c in s.Elements("cell")) {
                     Cell cell = sheet.GetCell(Int(c, "r"), Int(c, "c"), true);
@@ -113,6 +113,7 @@ namespace Microsoft.Office.Interop.Excel {
                     string style = (string)t.Attribute("style");
                     sheet.Tables.Add(new ListObject(sheet, a[0], a[1], a[2], a[3]) { Name = (string)t.Attribute("name"), TableStyle = style.Length > 0 ? style : null });
                 }
+                // Set after the shapes, whose making counts the ids up.
                 sheet.ShapeIds = Int(s, "ids");
                 book.SheetList.Add(sheet);
                 if ((bool)s.Attribute("active")) book.ActiveSheet = sheet;

@@ -479,7 +479,7 @@ namespace Microsoft.Office.Interop.Excel {
             R1 = Range.R1; C1 = Range.C1; R2 = Range.R2; C2 = Range.C2;
         }
 
-        internal bool Contains(int row, int column) { return row >= R1 && row <= R2 && column >= C1 && column <= C2; }
+        internal bool Contains(int row, int column) { return Overlaps(row, column, row, column); }
         internal bool Overlaps(int r1, int c1, int r2, int c2) { return r1 <= R2 && r2 >= R1 && c1 <= C2 && c2 >= C1; }
     }
 }

@@ -53,26 +53,20 @@ namespace TalteRo
                         row++;
                     }
                     int first_row = row;
+                    // The header row, when there is one, goes first and is bold.
+                    List<List<string>> rows = new List<List<string>>(values);
                     if (headers.Count > 0)
+                        rows.Insert(0, headers);
+                    for (int r = 0; r < rows.Count; r++, row++)
                     {
-                        for (int c = 0; c < headers.Count; c++)
-                        {
-                            Range header = report_sheet.Cells[row, col + c];
-                            m_master.setRangeFont(header, ref font, ref error);
-                            header.Font.Bold = true;
-                            m_master.setRangeValue(header, headers[c], ref error);
-                        }
-                        row++;
-                    }
-                    foreach (var v in values)
-                    {
-                        for (int c = 0; c < v.Count; c++)
+                        for (int c = 0; c < rows[r].Count; c++)
                         {
                             Range cell = report_sheet.Cells[row, col + c];
                             m_master.setRangeFont(cell, ref font, ref error);
-                            m_master.setRangeValue(cell, v[c], ref error);
+                            if (r == 0 && headers.Count > 0)
+                                cell.Font.Bold = true;
+                            m_master.setRangeValue(cell, rows[r][c], ref error);
                         }
-                        row++;
                     }
                     if (cols > 0 && row > first_row)
                     {
