@@ -350,6 +350,32 @@ namespace Tests {
         }
 
         [Fact]
+        public void References_WrittenByGenerateExcelSheetsFindTheShapeAndTableAfterTheyMoved() {
+            string file = Template(NewFolder());
+            Request(file, R.Excel_generateExcelSheets, w => {
+                w.WriteInt(1); w.WriteString("Report"); w.WriteString("Jan"); w.WriteList(new List<MsoIOKey> { CommentKey, SalesKey });
+            });
+            Workbook book = Open(file);
+            Worksheet jan = book.Worksheets["Jan"];
+            ShapeByAlt(jan, "AF " + CommentKey.str()).Left += 10;
+            ListObject sales = jan.ListObjects.Cast<ListObject>().Single();
+            sales.Resize(jan.Range[jan.Cells[14, 6], jan.Cells[16, 7]]);
+            Cell(jan, 14, 6, "AF " + SalesKey.str());
+            book.Close(true);
+
+            MsoIOBool values = Request(file, R.Excel_writeGeneratedReportValuesInExcelFile,
+                w => w.WriteObject(Pages("Jan", new MsoIOPlaceholder(CommentKey, "Comment", "Moved")))).ExtractBool();
+            MsoIOBool table = Request(file, R.Excel_writeGeneratedReportTableInExcelFile,
+                w => w.WriteObject(Table(SalesKey, "Jan", null, new[] { "Item" }, new[] { "Pen" }))).ExtractBool();
+
+            Assert.True(values.flag() && table.flag());
+            jan = Open(file).Worksheets["Jan"];
+            Assert.Equal("Moved", ShapeByAlt(jan, "AF Comment").TextFrame.Characters().Text);
+            Assert.Equal(new[] { "Item", "Pen" }, Row(jan, 14, 6, 1).Concat(Row(jan, 15, 6, 1)));
+            Assert.Equal(14, jan.ListObjects.Cast<ListObject>().Single().Range.Row);
+        }
+
+        [Fact]
         public void LegacyMode_TurnsDefinedNamesShapeAndTableNamesIntoPrefixedReferencesAndSavesThem() {
             string folder = NewFolder();
             Workbook book = NewWorkbook();

@@ -116,6 +116,7 @@ namespace Tests {
             MsoIOBool answer = new PowerPointProxy(file).exportMappings(mappings, xml);
 
             Assert.True(answer.flag(), answer.error());
+            Assert.Null(answer.error());
             Assert.Equal(new[] { "MPVAL_name", "MPIMG_logo" }, NamesOf(Open(file).Slides["S"]));
             Assert.Equal(xml, new PowerPointProxy(file).getParameterXML().str());
         }

@@ -102,7 +102,7 @@ namespace Microsoft.Office.Interop.Excel {
         public XlFileFormat FileFormat { get; internal set; }
         internal string FullName;
 
-        // Excel takes Windows paths: on this machine backslashes stand for the separator.
+        // Office takes Windows paths (PowerPoint.cs reuses this): on this machine backslashes stand for the separator.
         internal static string LocalPath(string file) {
             return Path.GetFullPath(Path.DirectorySeparatorChar == '/' ? file.Replace('\\', '/') : file);
         }

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Microsoft.Office.Core;
 
@@ -30,8 +31,9 @@ namespace Microsoft.Office.Interop.PowerPoint {
 
         // A missing or unreadable file throws, as PowerPoint refuses to open it.
         public Presentation Open(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow) {
-            Presentation ppt = new Presentation(FileName, ReadOnly);
-            ppt.Load(XDocument.Load(FileName).Root);
+            string path = Excel.Workbook.LocalPath(FileName);
+            Presentation ppt = new Presentation(path, ReadOnly);
+            ppt.Load(XDocument.Load(path).Root);
             return ppt;
         }
     }
@@ -39,18 +41,20 @@ namespace Microsoft.Office.Interop.PowerPoint {
     public class Presentation {
         string m_path;
         int m_slideId;
+        bool m_closed;
+        MsoTriState m_readOnly;
         internal List<Slide> SlideList = new List<Slide>();
         internal List<CustomLayout> Layouts = new List<CustomLayout>();
 
         internal Presentation(string path, MsoTriState readOnly) {
             m_path = path;
-            ReadOnly = readOnly;
+            m_readOnly = readOnly;
             Slides = new Slides(this);
             SectionProperties = new SectionProperties(this);
             SlideMaster = new Master(this);
         }
 
-        public MsoTriState ReadOnly { get; private set; }
+        public MsoTriState ReadOnly { get { Check(); return m_readOnly; } }
         public Slides Slides { get; private set; }
         public SectionProperties SectionProperties { get; private set; }
         public Master SlideMaster { get; private set; }
@@ -58,10 +62,14 @@ namespace Microsoft.Office.Interop.PowerPoint {
         public CustomXMLParts CustomXMLParts { get; private set; } = new CustomXMLParts();
 
         // A presentation never saved has no path: Save fails and SaveAs is needed.
-        public void Save() { Write(m_path); }
-        public void SaveAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts) { m_path = FileName; Write(FileName); }
-        // Nothing stays open: what was not saved is dropped with this object.
-        public void Close() { }
+        public void Save() { Check(); Write(m_path); }
+        public void SaveAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts) { Check(); m_path = Excel.Workbook.LocalPath(FileName); Write(m_path); }
+        // What was not saved is dropped; a closed presentation refuses to be read, saved or closed again.
+        public void Close() { Check(); m_closed = true; }
+
+        void Check() {
+            if (m_closed) throw new COMException("The presentation is closed.");
+        }
 
         internal string NewSlideName() {
             string name;
@@ -227,7 +235,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
         // No renderer: a blank PNG (the one filter the code asks for) of the requested size.
         public void Export(string FileName, string FilterName, int ScaleWidth, int ScaleHeight) {
             using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(ScaleWidth, ScaleHeight))
-                image.Save(FileName, System.Drawing.Imaging.ImageFormat.Png);
+                image.Save(Excel.Workbook.LocalPath(FileName), System.Drawing.Imaging.ImageFormat.Png);
         }
     }
 

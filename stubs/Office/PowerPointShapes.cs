@@ -38,7 +38,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
 
         // The picture is embedded whatever LinkToFile says: the file may be deleted afterwards.
         public Shape AddPicture(string FileName, MsoTriState LinkToFile, MsoTriState SaveWithDocument, float Left, float Top, float Width, float Height) {
-            byte[] picture = File.ReadAllBytes(FileName);
+            byte[] picture = File.ReadAllBytes(Excel.Workbook.LocalPath(FileName));
             Shape shape = Add(new Shape(MsoShapeType.msoPicture, Left, Top, Width, Height), "Picture");
             shape.m_picture = picture;
             return shape;

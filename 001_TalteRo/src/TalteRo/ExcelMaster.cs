@@ -519,10 +519,10 @@ namespace TalteRo
             {
                 foreach (Microsoft.Office.Interop.Excel.Shape shape in report_sheet.Shapes)
                 {
-                    // A shape whose alternative text equals the key string matches first;
+                    // A shape whose alternative text is the prefixed key string matches first;
                     // otherwise groups are searched member by member and other shapes match on
                     // exact position and size.
-                    if (shape.AlternativeText == key.str()) item = shape;
+                    if (shape.AlternativeText == s_ReferencePrefix + key.str()) item = shape;
                     else
                     {
                         item = (shape.Type == Microsoft.Office.Core.MsoShapeType.msoGroup) ? getGroupShapeItem(shape, key, ref err) : matchShape(shape, key, ref err) ? shape : null;
@@ -579,9 +579,9 @@ namespace TalteRo
                 foreach (ListObject listObject in (ListObjects)report_sheet.ListObjects)
                 {
                     string reference = getTableReference(listObject);
-                    // A table matches either by its top-left cell position or by the reference
-                    // text stored in that cell.
-                    if ((listObject.Range.Row == key.row() && listObject.Range.Column == key.column()) || reference == key.str())
+                    // A table matches either by its top-left cell position or by the prefixed
+                    // reference text stored in that cell.
+                    if ((listObject.Range.Row == key.row() && listObject.Range.Column == key.column()) || reference == s_ReferencePrefix + key.str())
                     {
                         item = listObject;
                         break;

@@ -190,10 +190,9 @@ namespace TalteRo
                         m_private.setShapeReference(slide, e_ref.Key, e_ref.Value, m_private.hasCustomHeaderLayout(slide, ref name, ref error), ref error);
                 }
 
-                // writeParameterXML also saves and closes the file, and that happens before the
-                // save below.
-                MsoIOBool response = writeParameterXML(xml);
-                flag.setFlag(response.flag());
+                Microsoft.Office.Core.CustomXMLParts parts = m_private.getXmlParams(ref error);
+                flag.setFlag(m_private.getUtil().writeParameterXML(xml, parts, ref error));
+                m_private.getUtil().releaseObject(parts);
             }
             catch (Exception e)
             {
@@ -205,7 +204,7 @@ namespace TalteRo
 
             }
 
-            // Saves and closes a second time, after writeParameterXML already has.
+            // Saves and closes once, on every path.
             m_private.saveAndcloseFile(ref error);
 
             flag.addError(error);
