@@ -190,9 +190,7 @@ namespace TalteRo
                         m_private.setShapeReference(slide, e_ref.Key, e_ref.Value, m_private.hasCustomHeaderLayout(slide, ref name, ref error), ref error);
                 }
 
-                Microsoft.Office.Core.CustomXMLParts parts = m_private.getXmlParams(ref error);
-                flag.setFlag(m_private.getUtil().writeParameterXML(xml, parts, ref error));
-                m_private.getUtil().releaseObject(parts);
+                flag.setFlag(writeParameterXML(xml, ref error));
             }
             catch (Exception e)
             {
@@ -222,11 +220,7 @@ namespace TalteRo
             string error = null;
             try
             {
-                Microsoft.Office.Core.CustomXMLParts parts = m_private.getXmlParams(ref error);
-                // Writes the XML into the presentation's custom XML parts; the parts are released
-                // afterwards.
-                flag.setFlag(m_private.getUtil().writeParameterXML(xml, parts, ref error));
-                m_private.getUtil().releaseObject(parts);
+                flag.setFlag(writeParameterXML(xml, ref error));
             }
             catch (Exception e)
             {
@@ -242,6 +236,18 @@ namespace TalteRo
             m_private.saveAndcloseFile(ref error);
 
             flag.addError(error);
+            return flag;
+        }
+
+        /// <summary>
+        /// Writes the XML into the presentation's custom XML parts; the parts are released
+        /// afterwards. Neither saves nor closes.
+        /// </summary>
+        private bool writeParameterXML(string xml, ref string error)
+        {
+            Microsoft.Office.Core.CustomXMLParts parts = m_private.getXmlParams(ref error);
+            bool flag = m_private.getUtil().writeParameterXML(xml, parts, ref error);
+            m_private.getUtil().releaseObject(parts);
             return flag;
         }
         //=============================================================================
