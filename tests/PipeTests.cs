@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Pipes;
+using System.Threading;
+using System.Threading.Tasks;
 using TalteRo;
 using Xunit;
 
@@ -29,6 +32,42 @@ namespace Tests {
             Assert.True(server.ExtractBool().flag());
             server.PerformRequest(OfficeProxyCommunicator.eRequest.Excel_getExcelRangeParameterXML);
             Assert.Equal(xml, server.ExtractString().str());
+        }
+
+        // One end of a connected pipe pair, framed the way the server and the helper frame it.
+        class PipeEnd : OfficeProxyCommunicator {
+            public PipeEnd(PipeStream pipe) { m_pipe = pipe; }
+            public bool Send(byte[] data) { return SendSimpleMessage(data); }
+            public bool Read(ref byte[] data) { return ReadMessage(ref data); }
+            protected override void ProcessApplicationEvents() { }
+        }
+
+        static NamedPipeClientStream Connect(out PipeEnd server) {
+            string name = "AF" + Guid.NewGuid().ToString("N");
+            NamedPipeServerStream pipe = new NamedPipeServerStream(name, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+            NamedPipeClientStream client = new NamedPipeClientStream(".", name, PipeDirection.InOut, PipeOptions.Asynchronous);
+            Task wait = pipe.WaitForConnectionAsync();
+            client.Connect(5000);
+            wait.Wait();
+            server = new PipeEnd(pipe);
+            return client;
+        }
+
+        [Fact]
+        public void PeerThatDiesWhileAReadOrAWriteWaitsFailsItAndTheProcessLivesOn() {
+            // The helper dies with a message unread while the server waits for its answer.
+            PipeEnd server;
+            NamedPipeClientStream helper = Connect(out server);
+            Assert.True(server.Send(new byte[] { 1, 2, 3 }));
+            Task.Delay(200).ContinueWith(t => helper.Dispose());
+            byte[] answer = null;
+            Assert.False(server.Read(ref answer));
+
+            // The helper reads the start of a large message, then dies.
+            helper = Connect(out server);
+            Task.Run(() => { helper.Read(new byte[4], 0, 4); helper.Dispose(); });
+            Assert.False(server.Send(new byte[4 << 20]));
+            Thread.Sleep(500);
         }
     }
 

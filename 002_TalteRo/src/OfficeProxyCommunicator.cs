@@ -146,10 +146,16 @@ namespace TalteRo {
         }
 
         private void EndWriteCallback(IAsyncResult result) {
-            if (m_pipe != null) {
+            // A write left behind by a timeout belongs to a pipe disposed since then; it must not
+            // touch the flags of a later operation.
+            if (result.AsyncState != m_pipe) { return; }
+            try {
                 m_pipe.EndWrite(result);
                 m_pipe.Flush();
                 m_operationSuccessful = true;
+            }
+            catch (Exception) {
+                // A broken pipe fails the write; thrown here it would end the process.
             }
             m_operationCompleted = true;
         }
@@ -194,11 +200,17 @@ namespace TalteRo {
             }
         }
         private void EndReadCallback(IAsyncResult result) {
-            if (m_pipe != null) {
+            // A read left behind by a timeout belongs to a pipe disposed since then; it must not
+            // touch the flags of a later read.
+            if (result.AsyncState != m_pipe) { return; }
+            try {
                 int bytes_read = m_pipe.EndRead(result);
                 m_bytesRead = bytes_read;
                 // Zero bytes means the peer closed the pipe, which is treated as failure.
                 if (bytes_read > 0) { m_operationSuccessful = true; }
+            }
+            catch (Exception) {
+                // A broken pipe fails the read; thrown here it would end the process.
             }
             m_operationCompleted = true;
         }

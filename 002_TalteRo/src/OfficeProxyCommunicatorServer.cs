@@ -65,7 +65,7 @@ namespace TalteRo {
             m_buffer = null;
             // Any failure leaves m_buffer null, so the Extract methods return their default
             // values.
-            try { PerformRequestInternal(request); }
+            try { if (!PerformRequestInternal(request)) { m_buffer = null; } }
             catch (Exception) {
                 m_buffer = null;
             }
@@ -111,8 +111,8 @@ namespace TalteRo {
             m_pipe = m_pipeServer;
         }
         private void LaunchClientProcess() {
-            //launch the client
-            Process.Start(GetClientExePath(), m_pipeName);
+            //launch the client; its process handle is not kept
+            using (Process.Start(GetClientExePath(), m_pipeName)) { }
         }
 
         private void WaitForConnection() {

@@ -120,10 +120,16 @@ namespace TalteRo {
 		private void EndWriteCallback(IAsyncResult result) {
 			// When using NamedPipes, endWrite never seems to complete. 
 			// The answer remains ready to be read instead.
-			if (m_pipe != null) {
+			// A write left behind by a timeout belongs to a pipe disposed since then.
+			if (result.AsyncState != m_pipe) {
+				return;
+			}
+			try {
 				m_pipe.EndWrite(result);
 				m_pipe.Flush();
 				m_operationSuccessful = true;
+			} catch (System.Exception) {
+				// A broken pipe fails the write; thrown here it would end the process.
 			}
 			m_operationCompleted = true;
 		}
@@ -143,14 +149,20 @@ namespace TalteRo {
 			return m_operationSuccessful;
 		}
 		private void ReadData(out byte[] data, int offset, int length) {
-			m_operationCompleted = false;
-			m_operationSuccessful = false;
 			data = new byte[length];
-			m_pipe.BeginRead(data, offset, length, EndReadCallback, m_pipe);
-			DateTime startTime = DateTime.Now;
-			while (m_pipe != null && m_pipe.IsConnected && !m_operationCompleted) {
-				ProcessApplicationEvents();
-				if ((System.DateTime.Now - startTime).TotalMilliseconds > s_timeoutMilliseconds) {
+			// One read may return fewer bytes than requested, so reads go on until all arrived.
+			for (; offset < length; offset += m_bytesRead) {
+				m_operationCompleted = false;
+				m_operationSuccessful = false;
+				m_pipe.BeginRead(data, offset, length - offset, EndReadCallback, m_pipe);
+				DateTime startTime = DateTime.Now;
+				while (m_pipe != null && m_pipe.IsConnected && !m_operationCompleted) {
+					ProcessApplicationEvents();
+					if ((System.DateTime.Now - startTime).TotalMilliseconds > s_timeoutMilliseconds) {
+						return;
+					}
+				}
+				if (!m_operationSuccessful) {
 					return;
 				}
 			}
@@ -159,12 +171,19 @@ namespace TalteRo {
 		private void EndReadCallback(IAsyncResult result) {
 			// When using NamedPipes, EndRead never seems to complete. 
 			// The answer remains ready to be read instead.
-			if (m_pipe != null) {
+			// A read left behind by a timeout belongs to a pipe disposed since then.
+			if (result.AsyncState != m_pipe) {
+				return;
+			}
+			try {
 				// Read what was requested.
 				int dataLength = m_pipe.EndRead(result);
+				m_bytesRead = dataLength;
 				if (dataLength > 0) {
 					m_operationSuccessful = true;
 				}
+			} catch (System.Exception) {
+				// A broken pipe fails the read; thrown here it would end the process.
 			}
 			m_operationCompleted = true;
 		}
@@ -187,6 +206,7 @@ namespace TalteRo {
 
 		private bool m_operationCompleted = false;
 		private bool m_operationSuccessful = false;
+		private int m_bytesRead = 0;
 
 		protected abstract void ProcessApplicationEvents();
 	}
