@@ -102,6 +102,10 @@ namespace Tests {
             Assert.Equal(new[] { "C" }, SlideNames(saved));
             Assert.Equal("Body", saved.SectionProperties.Name(1));
             Assert.Equal(3, Open(file).Slides.Count);
+
+            string legacy = Path.ChangeExtension(copy, "ppt");
+            Assert.True(new PowerPointProxy(file).saveAsPowerPointFile(legacy, "Body#2").flag());
+            Assert.Equal(PpSaveAsFileType.ppSaveAsPresentation.ToString(), (string)System.Xml.Linq.XDocument.Load(legacy).Root.Attribute("format"));
         }
 
         [Fact]
@@ -311,6 +315,7 @@ namespace Tests {
             Assert.Equal(new[] { 72f, 144f, 288f, 72f }, new[] { table.Left, table.Top, table.Width, table.Height });
             Assert.Equal(new[] { 1, 2 }, new[] { table.Table.Rows.Count, table.Table.Columns.Count });
             Assert.Equal(new[] { "x", "y" }, new[] { CellText(table, 1, 1), CellText(table, 1, 2) });
+            Assert.Equal(0, table.Table.Rows[1].Cells[1].Borders[PpBorderType.ppBorderLeft].ForeColor.RGB);     // black
         }
 
         [Fact]

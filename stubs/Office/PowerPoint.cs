@@ -13,10 +13,10 @@ using Microsoft.Office.Core;
 namespace Microsoft.Office.Interop.PowerPoint {
     public enum PpAlertLevel { ppAlertsNone = 1, ppAlertsAll = 2 }
 
-    // Only recorded: every format is written in the stand-in's own XML.
+    // Only recorded: every format is written in the stand-in's own XML, which names it.
     public enum PpSaveAsFileType {
         ppSaveAsDefault = 1, ppSaveAsOpenXMLPresentation, ppSaveAsOpenXMLPresentationMacroEnabled,
-        ppSaveAsTemplate, ppSaveAsOpenXMLTemplate, ppSaveAsOpenXMLTemplateMacroEnabled
+        ppSaveAsTemplate, ppSaveAsOpenXMLTemplate, ppSaveAsOpenXMLTemplateMacroEnabled, ppSaveAsPresentation
     }
 
     public class Application {
@@ -24,18 +24,27 @@ namespace Microsoft.Office.Interop.PowerPoint {
         public PpAlertLevel DisplayAlerts { get; set; } = PpAlertLevel.ppAlertsAll;
         // No window exists: Visible only records what was asked.
         public MsoTriState Visible { get; set; } = MsoTriState.msoFalse;
+        // No process to end: the presentations still open are dropped.
+        public void Quit() { Presentations.OpenList.Clear(); }
     }
 
     public class Presentations {
-        public Presentation Add(MsoTriState WithWindow) { return new Presentation(null, MsoTriState.msoFalse); }
+        internal List<Presentation> OpenList = new List<Presentation>();
+
+        // The presentations added or opened here and not closed yet.
+        public int Count { get { return OpenList.Count; } }
+
+        public Presentation Add(MsoTriState WithWindow) { return Opened(new Presentation(null, MsoTriState.msoFalse)); }
 
         // A missing or unreadable file throws, as PowerPoint refuses to open it.
         public Presentation Open(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow) {
             string path = Excel.Workbook.LocalPath(FileName);
             Presentation ppt = new Presentation(path, ReadOnly);
             ppt.Load(XDocument.Load(path).Root);
-            return ppt;
+            return Opened(ppt);
         }
+
+        Presentation Opened(Presentation ppt) { ppt.m_owner = this; OpenList.Add(ppt); return ppt; }
     }
 
     public class Presentation {
@@ -43,6 +52,8 @@ namespace Microsoft.Office.Interop.PowerPoint {
         int m_slideId;
         bool m_closed;
         MsoTriState m_readOnly;
+        PpSaveAsFileType m_format = PpSaveAsFileType.ppSaveAsDefault;
+        internal Presentations m_owner;
         internal List<Slide> SlideList = new List<Slide>();
         internal List<CustomLayout> Layouts = new List<CustomLayout>();
 
@@ -63,9 +74,9 @@ namespace Microsoft.Office.Interop.PowerPoint {
 
         // A presentation never saved has no path: Save fails and SaveAs is needed.
         public void Save() { Check(); Write(m_path); }
-        public void SaveAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts) { Check(); m_path = Excel.Workbook.LocalPath(FileName); Write(m_path); }
+        public void SaveAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts) { Check(); m_path = Excel.Workbook.LocalPath(FileName); m_format = FileFormat; Write(m_path); }
         // What was not saved is dropped; a closed presentation refuses to be read, saved or closed again.
-        public void Close() { Check(); m_closed = true; }
+        public void Close() { Check(); m_closed = true; m_owner.OpenList.Remove(this); }
 
         void Check() {
             if (m_closed) throw new COMException("The presentation is closed.");
@@ -87,7 +98,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
 
         void Write(string path) {
             List<Section> sections = SectionProperties.m_list;
-            new XDocument(new XElement("presentation",
+            new XDocument(new XElement("presentation", new XAttribute("format", m_format),
                 new XAttribute("width", PageSetup.SlideWidth), new XAttribute("height", PageSetup.SlideHeight),
                 Layouts.Select(l => new XElement("layout", new XAttribute("name", l.Name), l.Shapes.Save())),
                 sections.Select(s => new XElement("section", new XAttribute("name", s.Name))),
@@ -98,6 +109,7 @@ namespace Microsoft.Office.Interop.PowerPoint {
         }
 
         internal void Load(XElement root) {
+            m_format = (PpSaveAsFileType)Enum.Parse(typeof(PpSaveAsFileType), (string)root.Attribute("format"));
             PageSetup.SlideWidth = (float)root.Attribute("width");
             PageSetup.SlideHeight = (float)root.Attribute("height");
             foreach (XElement e in root.Elements("layout")) {

@@ -50,6 +50,9 @@ namespace Microsoft.Office.Interop.PowerPoint {
             return shape;
         }
 
+        public int Count { get { return List.Count; } }
+        public Shape this[int Index] { get { return List[Index - 1]; } }
+
         public ShapeRange Range(params string[] names) { return new ShapeRange(names.Select(n => List.First(s => s.Name == n))); }
 
         // A copy is enumerated, so shapes may be deleted or renamed while they are walked.

@@ -264,14 +264,13 @@ namespace TalteRo
         {
             try
             {
-                // Alerts are turned off so Excel does not ask to confirm the delete; if Delete
-                // throws, alerts stay off.
+                // Alerts are turned off so Excel does not ask to confirm the delete, and back on
+                // even if Delete throws.
                 m_xlApp.DisplayAlerts = false;
                 m_xlWorkBook.Sheets[sheet_name].Delete();
-                m_xlApp.DisplayAlerts = true;
             }
             catch (Exception e) { m_util.error(e, ref err); }
-            finally { }
+            finally { displayAlert(true, ref err); }
         }
 
         public Worksheet getCopiedWorkSheet(Worksheet source_sheet, Worksheet index_sheet, ref string err)
@@ -317,17 +316,16 @@ namespace TalteRo
         {
             try
             {
-                // A file that does not yet exist is saved as xlsx regardless of its extension; an
+                // A file that does not yet exist is saved in the format its extension names; an
                 // existing one is saved in place.
                 if (!File.Exists(m_file))
-                    m_xlWorkBook.SaveAs(m_file, XlFileFormat.xlOpenXMLWorkbook, m_misVal,
+                    m_xlWorkBook.SaveAs(m_file, getFileFormat(m_file, ref err), m_misVal,
                                 m_misVal, m_misVal, m_misVal, XlSaveAsAccessMode.xlExclusive,
                                 m_misVal, m_misVal, m_misVal, m_misVal, m_misVal);
                 else m_xlWorkBook.Save();
 
                 // Closing with true saves again if anything changed after the save above.
                 m_xlWorkBook.Close(true, m_misVal, m_misVal);
-                m_xlApp.Quit();
 
             }
             catch (Exception ex)
@@ -336,6 +334,9 @@ namespace TalteRo
             }
             finally
             {
+                // Excel is quit even when saving or closing failed, so no hidden instance stays.
+                try { if (m_xlApp != null) m_xlApp.Quit(); }
+                catch (Exception ex) { m_util.error(ex, ref err); }
             }
         }
 
@@ -368,7 +369,6 @@ namespace TalteRo
             {
                 // The workbook is closed without saving, discarding any changes.
                 m_xlWorkBook.Close(false, m_misVal, m_misVal);
-                m_xlApp.Quit();
             }
             catch (Exception ex)
             {
@@ -376,6 +376,8 @@ namespace TalteRo
             }
             finally
             {
+                try { if (m_xlApp != null) m_xlApp.Quit(); }
+                catch (Exception ex) { m_util.error(ex, ref err); }
             }
         }
         #endregion
@@ -385,7 +387,7 @@ namespace TalteRo
             try
             {
                 if (!File.Exists(m_file))
-                    m_xlWorkBook.SaveAs(m_file, XlFileFormat.xlOpenXMLWorkbook, m_misVal,
+                    m_xlWorkBook.SaveAs(m_file, getFileFormat(m_file, ref err), m_misVal,
                                 m_misVal, m_misVal, m_misVal, XlSaveAsAccessMode.xlExclusive,
                                 m_misVal, m_misVal, m_misVal, m_misVal, m_misVal);
                 else m_xlWorkBook.Save();

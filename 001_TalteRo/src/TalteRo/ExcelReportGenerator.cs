@@ -107,10 +107,12 @@ namespace TalteRo
                         if (!is_copied)
                             prev_sheet = report_sheet;
                     }
-                    m_master.getUtil().releaseObject(report_sheet);
+                    // The anchor is kept alive for the next copy.
+                    if (report_sheet != prev_sheet)
+                        m_master.getUtil().releaseObject(report_sheet);
                 }
-                // Alerts are turned back on before the base sheets are deleted, so the deletes run
-                // with alerts shown.
+                // Alerts are turned back on before the base sheets are deleted; deleteWorkSheet
+                // turns them off for each delete.
                 m_master.displayAlert(true, ref error);
                 foreach (var d in dup_sheets)
                     m_master.deleteWorkSheet(d, ref error);
@@ -458,6 +460,7 @@ namespace TalteRo
         /// <param name="error">The error error message if any.</param>
         private void insertView(Worksheet report_sheet, MsoIOImageData image_data, ref string error)
         {
+            string temp_file_path = null;
             try
             {
                 var key = image_data.key();
@@ -482,7 +485,7 @@ namespace TalteRo
                     float top = (holder != null) ? holder.Top : m_master.getUtil().toPointY(image_data.key().top(), ref error);
                     float width = m_master.getUtil().toPointX(image_data.displayWidth(), ref error);
                     float height = m_master.getUtil().toPointY(image_data.displayHeight(), ref error);
-                    string temp_file_path = m_master.getUtil().saveBitmapToFile(image_data, ref error);
+                    temp_file_path = m_master.getUtil().saveBitmapToFile(image_data, ref error);
                     Shape effective_picture = null;
                     // Adds the picture twice and keeps the first one in effective_picture, which
                     // is deleted further down, so only the second picture stays on the sheet. If
@@ -531,14 +534,17 @@ namespace TalteRo
                     }
                     if (group != null)
                         m_master.getUtil().releaseObject(group);
-                    // The temporary bitmap is deleted only when drawing got this far. If
-                    // AddPicture throws, control skips to the catch and the file is left behind.
-                    File.Delete(temp_file_path);
                 }
             }
             catch (Exception ex)
             {
                 m_master.getUtil().error(ex, ref error);
+            }
+            finally
+            {
+                // The temporary bitmap is deleted also when adding the picture threw.
+                if (temp_file_path != null)
+                    File.Delete(temp_file_path);
             }
         }
 

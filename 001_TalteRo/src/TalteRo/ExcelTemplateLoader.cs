@@ -489,12 +489,11 @@ namespace TalteRo
                 }
                 while (!copy_picture && ++count < 15);
                 // Clipboard access through Windows Forms requires the calling thread to be STA.
-                // The image is copied into a new Bitmap before saving, and the clipboard is
-                // cleared afterwards.
-                Bitmap image = new Bitmap(Clipboard.GetImage());
-                image.Save(file_path, ImageFormat.Png);
-                image.Dispose();
-                image = null;
+                // The image is copied into a new Bitmap before saving, both are disposed even if
+                // saving throws, and the clipboard is cleared afterwards.
+                using (Image clipboard_image = Clipboard.GetImage())
+                using (Bitmap image = new Bitmap(clipboard_image))
+                    image.Save(file_path, ImageFormat.Png);
                 Clipboard.Clear();
                 return true;
             }

@@ -65,6 +65,7 @@ namespace TalteRo
 				util.error(ex, ref err);
 			}
 
+			ret.addError(err);
 			return ret;
 		}
 
@@ -230,12 +231,14 @@ namespace TalteRo
 								if (listObject != null)
 								{
 									m_master.setTableReference(listObject, reference);
+									m_master.getUtil().releaseObject(listObject);
 								}
 							}
 						}
 						
 						m_master.setSheetViewMode(worksheet, mode, ref err);
 						m_master.getUtil().releaseObject(mode);
+						m_master.getUtil().releaseObject(worksheet);
 					}
 				}
 

@@ -31,7 +31,7 @@ namespace TalteRo
 
                 // set type formats
                 m_formats = new Dictionary<string, Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType>();
-                m_formats["ppt"] = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsDefault;
+                m_formats["ppt"] = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
                 m_formats["pptx"] = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsOpenXMLPresentation;
                 m_formats["pptm"] = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsOpenXMLPresentationMacroEnabled;
                 m_formats["pot"] = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsTemplate;
@@ -396,8 +396,7 @@ namespace TalteRo
             }
             catch (Exception err) { m_utils.error(err, ref error); }
             finally { }
-            // The deck is closed even when saving failed. The application instance itself stays
-            // running.
+            // The deck is closed even when saving failed.
             closePowerPoint(ref error);
         }
 
@@ -406,6 +405,9 @@ namespace TalteRo
             try
             {
                 m_ppt.Close();
+                // PowerPoint serves every deck open on this machine, so it is quit only when none
+                // is left.
+                if (m_ppts.Count == 0) m_pptApp.Quit();
             }
             catch (Exception err) { m_utils.error(err, ref error); }
             finally { }
@@ -531,9 +533,10 @@ namespace TalteRo
                 if (slide != null)
                 {
                     // The new slide keeps only its layout. The placeholders added from the layout
-                    // are deleted so the slide starts empty.
-                    foreach (Microsoft.Office.Interop.PowerPoint.Shape shape in slide.Shapes)
+                    // are deleted so the slide starts empty, from the last one so none is skipped.
+                    for (int i = slide.Shapes.Count; i > 0; i--)
                     {
+                        Microsoft.Office.Interop.PowerPoint.Shape shape = slide.Shapes[i];
                         shape.Delete();
                         m_utils.releaseObject(shape);
                     }

@@ -409,10 +409,9 @@ namespace TalteRo
                     Shape new_table_shape = slide_shapes.AddTable(rows, cols, left, top, width, height);
 
                     MsoLineDashStyle cellBorderStyle = MsoLineDashStyle.msoLineSolid;
-                    // This default is used only when no template table exists. ToArgb includes the
-                    // alpha byte, while the values read from a template come from the Interop RGB
-                    // property.
-                    int color = System.Drawing.Color.Black.ToArgb();
+                    // This default is used only when no template table exists. It is in the Interop
+                    // RGB form, like the values read from a template.
+                    int color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
                     float weight = 1.0f;
 
                     // Border style, color and weight are taken from the first cell of the
@@ -568,6 +567,7 @@ namespace TalteRo
 
         private void writeImage(MsoIOImageData image_data, ref string custom_layout_slide, ref string error)
         {
+            string path = null;
             try
             {
                 Slide slide = m_private.getSlide(image_data.pageName(), ref error);
@@ -590,7 +590,7 @@ namespace TalteRo
                         float width = m_private.getUtil().toPointX((float)image_data.displayWidth(), ref error);
                         float height = m_private.getUtil().toPointY((float)image_data.displayHeight(), ref error);
 
-                        string path = m_private.getUtil().saveBitmapToFile(image_data, ref error);
+                        path = m_private.getUtil().saveBitmapToFile(image_data, ref error);
 
                         Shape shapeAtZindex = null;
                         // Two identical pictures are added on purpose. The first one is kept in
@@ -644,16 +644,16 @@ namespace TalteRo
                             shapeAtZindex.Delete();
                             m_private.getUtil().releaseObject(shapeAtZindex);// workaround
                         }
-                        // The temporary bitmap file is removed once both pictures are embedded.
-                        // AddPicture is called with LinkToFile false, so the slide does not need
-                        // the file.
-                        File.Delete(path);
                     }
                     m_private.getUtil().releaseObject(slide);
                 }
 
             }
             catch (Exception e) { m_private.getUtil().error(e, ref error); }
+            // The temporary bitmap file is removed once both pictures are embedded, or adding them
+            // threw. AddPicture is called with LinkToFile false, so the slide does not need the
+            // file.
+            finally { if (path != null) File.Delete(path); }
         }
 
         private void setZorderPosition(Shape placeholder, int zorder)

@@ -44,8 +44,7 @@ namespace TalteRo
                 bool is_master_slide = false;
                 foreach (Slide slide in slides)
                 {
-                    // Hidden slides are skipped entirely: no page, no exported image and no
-                    // release of their COM object.
+                    // Hidden slides are skipped: no page and no exported image.
                     if ((int)slide.SlideShowTransition.Hidden == (int)Microsoft.Office.Core.MsoTriState.msoFalse)
                     {
                         MsoIOPage page = loadSlide(slide, token, ref is_master_slide);
@@ -53,8 +52,8 @@ namespace TalteRo
                         // Export errors go into the local error string, which is attached to the
                         // collection at the end and never to a page.
                         m_private.exportSlideAsImage(slide, ref error);
-                        m_private.getUtil().releaseObject(slide);
                     }
+                    m_private.getUtil().releaseObject(slide);
                 }
                 // Released after the loop so every slide COM object is freed before the collection
                 // itself.

@@ -95,8 +95,6 @@ namespace TalteRo
 
             try
             {
-                // Errors from this lookup are not attached to the response, so failures show only
-                // as an unset string.
                 response.setString(new Utilities().getUserTemporaryPath(ref error));
             }
             catch (Exception e)
@@ -104,6 +102,7 @@ namespace TalteRo
                 new Utilities().error(e, ref error);
             }
 
+            response.addError(error);
             return response;
         }
 

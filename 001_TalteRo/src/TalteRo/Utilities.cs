@@ -73,9 +73,9 @@ namespace TalteRo
 
 			try
 			{
-				Graphics g = Graphics.FromHwnd(IntPtr.Zero);
-				if (g != null) pixel = point / 72 * g.DpiX;
-				else pixel = point / 72 * 96;
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+					if (g != null) pixel = point / 72 * g.DpiX;
+					else pixel = point / 72 * 96;
 			}
 			catch (Exception ex)
 			{
@@ -94,9 +94,9 @@ namespace TalteRo
 
 			try
 			{
-				Graphics g = Graphics.FromHwnd(IntPtr.Zero);
-				if (g != null) pixel = point / 72 * g.DpiY;
-				else pixel = point / 72 * 96;
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+					if (g != null) pixel = point / 72 * g.DpiY;
+					else pixel = point / 72 * 96;
 			}
 			catch (Exception ex)
 			{
@@ -118,9 +118,9 @@ namespace TalteRo
 
 			try
 			{
-				Graphics g = Graphics.FromHwnd(IntPtr.Zero);
-				if (g != null) point = pixel * 72 / g.DpiX;
-				else point = pixel * 72 / 96;
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+					if (g != null) point = pixel * 72 / g.DpiX;
+					else point = pixel * 72 / 96;
 			}
 			catch (Exception ex)
 			{
@@ -139,9 +139,9 @@ namespace TalteRo
 
 			try
 			{
-				Graphics g = Graphics.FromHwnd(IntPtr.Zero);
-				if (g != null) point = pixel * 72 / g.DpiY;
-				else point = pixel * 72 / 96;
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+					if (g != null) point = pixel * 72 / g.DpiY;
+					else point = pixel * 72 / 96;
 			}
 			catch (Exception ex)
 			{
@@ -236,6 +236,8 @@ namespace TalteRo
 			}
 			catch (Exception ex)
 			{
+				// No path is handed on for an image that was not written.
+				file_path = null;
 				error(ex, ref err);
 			}
 			finally
