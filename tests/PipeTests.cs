@@ -64,10 +64,10 @@ namespace Tests {
             Assert.False(server.Read(ref answer));
 
             // The helper reads the start of a large message, then dies.
-            helper = Connect(out server);
-            Task.Run(() => { helper.Read(new byte[4], 0, 4); helper.Dispose(); });
+            NamedPipeClientStream reader = Connect(out server);
+            Task.Run(() => { reader.Read(new byte[4], 0, 4); reader.Dispose(); });
             Assert.False(server.Send(new byte[4 << 20]));
-            Thread.Sleep(500);
+            Thread.Sleep(500);      // a callback that throws ends the run here, not in a later test
         }
     }
 
