@@ -10,6 +10,7 @@ namespace TalteRo {
     /// too, and each send or read blocks until done or one minute passes.
     /// </summary>
     public abstract class OfficeProxyCommunicator {
+        // Identifier of the different available requests available in C# Office Proxy
         public enum eRequest {
             Excel,
             Excel_getSheetNames,
@@ -57,6 +58,7 @@ namespace TalteRo {
         /// </summary>
         protected const int s_timeoutMilliseconds = 60000;//1 minute
 
+        // Pipe to get requests from main process.
         protected PipeStream m_pipe;
 
         bool m_operationCompleted;
