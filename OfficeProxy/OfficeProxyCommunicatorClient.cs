@@ -78,7 +78,7 @@ namespace OfficeProxy {
 
 			// Create the correct request handler
 			RequestHandler requestHandler = null;
-			if ((int)request < (int)OfficeProxyCommunicator.eRequest.PowerPoint) {
+			if (request < OfficeProxyCommunicator.eRequest.PowerPoint) {
 				requestHandler = new ExcelRequestHandler(file);
 			} else {
 				requestHandler = new PowerPointRequestHandler(file);

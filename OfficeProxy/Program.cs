@@ -13,8 +13,8 @@ namespace OfficeProxy
         {
             // The client is created with a null argument and Run blocks, so the process lives as
             // long as the client loop.
-            OfficeProxyCommunicatorClient _client = new OfficeProxyCommunicatorClient(null);
-            _client.Run();
+            OfficeProxyCommunicatorClient client = new OfficeProxyCommunicatorClient(null);
+            client.Run();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace TalteRo
     public class MsoIOKey : MsoIOSerializable
     {
         /// <summary>
-        /// Cell Origin
+        /// Text orientation
         /// </summary>
         public enum Orientation
         {

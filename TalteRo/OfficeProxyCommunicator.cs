@@ -53,9 +53,6 @@ namespace TalteRo {
             PowerPoint_writeReportData,
             PowerPoint_createNewSlides
         }
-        /// <summary>
-        /// Also reused as the milliseconds-per-minute factor when the pipe name is built.
-        /// </summary>
         protected const int s_timeoutMilliseconds = 60000;//1 minute
 
         // Pipe to get requests from main process.
@@ -167,18 +164,16 @@ namespace TalteRo {
         /// and data becomes null.
         /// </summary>
         protected bool ReadMessage(ref byte[] data) {
-            {
-                byte[] length;
-                ReadData(out length, 0, 4);
-                // Set by the first ReadData; false after a timeout or a zero-byte read.
-                if (m_operationSuccessful) {
-                    int length_int = BitConverter.ToInt32(length, 0);
-                    if (length_int > 4) {
-                        ReadData(out data, 0, length_int - 4);
-                    }
-                    else {
-                        data = null;
-                    }
+            byte[] length_bytes;
+            ReadData(out length_bytes, 0, 4);
+            // Set by the first ReadData; false after a timeout or a zero-byte read.
+            if (m_operationSuccessful) {
+                int length = BitConverter.ToInt32(length_bytes, 0);
+                if (length > 4) {
+                    ReadData(out data, 0, length - 4);
+                }
+                else {
+                    data = null;
                 }
             }
             return m_operationSuccessful;

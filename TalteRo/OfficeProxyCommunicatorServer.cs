@@ -32,12 +32,12 @@ namespace TalteRo {
             int pipe_name = 0;
             // The int sum can overflow for very long paths and then wraps negative, which still
             // yields a usable name.
-            foreach (char c in m_file) { pipe_name += (int)c; }
+            foreach (char c in m_file) { pipe_name += c; }
             m_pipeName = pipe_name.ToString();
             DateTime now = DateTime.Now;
             // Milliseconds since midnight; the name repeats if the same file is used at the same
             // time on another day.
-            pipe_name = now.Hour * 3600000 + now.Minute * s_timeoutMilliseconds + now.Second * 1000 + now.Millisecond;
+            pipe_name = now.Hour * 3600000 + now.Minute * 60000 + now.Second * 1000 + now.Millisecond;
             m_pipeName += pipe_name.ToString();
         }
 
@@ -86,8 +86,8 @@ namespace TalteRo {
 
             // The request is sent as its enum number, so reordering eRequest changes what the
             // helper receives.
-            String convert_request_enum_to_string_action = ((int)request).ToString() + "_" + m_file;
-            bool result = SendSimpleMessage(StringToBinary(convert_request_enum_to_string_action));
+            String request_message = ((int)request).ToString() + "_" + m_file;
+            bool result = SendSimpleMessage(StringToBinary(request_message));
             if (!result || !IsConnected()) { return false; }
 
             m_buffer = null;
