@@ -72,11 +72,11 @@ namespace Tests {
             comment.TextFrame.Characters().Text = "note";
             Shape logo = report.Shapes.AddPicture(PngFile(folder, 8, 8), MsoTriState.msoFalse, MsoTriState.msoTrue, 30, 200, 60, 30);
             logo.AlternativeText = "AF Logo";
-            Shape a = report.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 500, 300, 50, 20);
-            Shape b = report.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 560, 300, 50, 20);
-            a.AlternativeText = "AF Left";
-            b.AlternativeText = "AF Right";
-            Shape pair = report.Shapes.Range(a.Name, b.Name).Group();
+            Shape left = report.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 500, 300, 50, 20);
+            Shape right = report.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 560, 300, 50, 20);
+            left.AlternativeText = "AF Left";
+            right.AlternativeText = "AF Right";
+            Shape pair = report.Shapes.Range(left.Name, right.Name).Group();
             pair.AlternativeText = "AF Pair";
             Cell(report, 10, 6, "AF Sales");
             Cell(report, 10, 7, "Qty");

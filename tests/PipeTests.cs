@@ -19,10 +19,7 @@ namespace Tests {
 
         [Fact]
         public void ParameterAndAnswerAsLargeAsAnImageArriveWhole() {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
-            Microsoft.Office.Interop.Excel.Workbook book = new Microsoft.Office.Interop.Excel.Application().Workbooks.Add(Type.Missing);
-            book.SaveAs(file, Microsoft.Office.Interop.Excel.XlFileFormat.xlOpenXMLWorkbook);
-            book.Close(false);
+            string file = ExcelTestFiles.Save(ExcelTestFiles.NewWorkbook(), ExcelTestFiles.NewFolder());
             // 300 x 300 pixels of 4 bytes
             string xml = "<AutoFormMappingParameters>" + new string('x', 300 * 300 * 4) + "</AutoFormMappingParameters>";
 

@@ -406,9 +406,7 @@ namespace Tests {
 
         [Fact]
         public void TableCellsAreAddressedOneBasedByRowAndColumn() {
-            Presentation ppt = NewPresentation();
-            Table(AddSlide(ppt, "S", Layout(ppt, "Plain")).Shapes, "Grid", 2, 3, 0, 0, 300, 60);
-            string file = Save(ppt, NewFolder());
+            string file = OneSlide(s => Table(s, "Grid", 2, 3, 0, 0, 300, 60));
 
             MsoIOPlaceholder grid = new PowerPointTemplateLoader(file).loadTemplate("MP").getPages()[0].placeholders().Single();
             Assert.Equal(new[] { "1,1", "1,2", "1,3", "2,1", "2,2", "2,3" }, grid.children().Select(c => c.key().row() + "," + c.key().column()));

@@ -92,7 +92,7 @@ namespace Tests {
             return new MsoIOPlaceholder(new MsoIOKey(MsoIOKey.Type.CEL, 0, 0, 0, 0, 0, row, column, 0, null, false, MsoIOKey.Origin.PREDEFINED, MsoIOKey.Orientation.HORIZONTAL, true, null), "Name", value);
         }
 
-        // An image of width x height pixels, 4 bytes each, shown at display_width x display_height pixels.
+        // A 4 x 2 image, 4 bytes a pixel, shown at display_width x display_height pixels.
         public static MsoIOImageData Image(MsoIOKey key, string page, string reference, int display_width, int display_height) {
             byte[] pixels = Enumerable.Repeat((byte)0x80, 4 * 2 * 4).ToArray();
             return new MsoIOImageData(key, pixels, 4, 2, 4, display_width, display_height, page, reference);
