@@ -71,23 +71,23 @@ namespace OfficeProxy {
 
 
 		private void GetSheetNames() {
-			// Read the parameter from the input stream : bool keepSheetInvisible
-			bool keepSheetInvisible = m_parameterReader.ReadBool();
+			// Read the parameter from the input stream : bool legacyMode
+			bool legacyMode = m_parameterReader.ReadBool();
 
 			// Execute the resquested function
-			List<string> result = (new ExcelTemplateLoader(m_file, keepSheetInvisible)).getSheetNames();
+			List<string> result = (new ExcelTemplateLoader(m_file, legacyMode)).getSheetNames();
 
 			// Write the result to the output stream: List<string>
 			m_outputWriter.WriteStringList(result);
 		}
 
 		private void LoadTemplate() {
-			// Read the parameters from the input stream : TAString prefix, bool keepSheetInvisible
+			// Read the parameters from the input stream : TAString prefix, bool legacyMode
 			string prefix = m_parameterReader.ReadString();
-			bool keepSheetInvisible = m_parameterReader.ReadBool();
+			bool legacyMode = m_parameterReader.ReadBool();
 
 			// Execute the resquested function
-			MsoIOPages result = (new ExcelTemplateLoader(m_file, keepSheetInvisible)).loadTemplate(prefix);
+			MsoIOPages result = (new ExcelTemplateLoader(m_file, legacyMode)).loadTemplate(prefix);
 
 			// Write the result to the output stream: MsoIOPages
 			m_outputWriter.WriteObject(result);
@@ -104,10 +104,10 @@ namespace OfficeProxy {
 				pairIndex++
 				) {
 				string name = m_parameterReader.ReadString();
-				string mappingFileName = m_parameterReader.ReadString();
+				string generatedSheetName = m_parameterReader.ReadString();
 				List<MsoIOKey> keysList = m_parameterReader.ReadList<MsoIOKey>();
 
-				pairsList.Add(new KeyValuePair<string, KeyValuePair<string, List<MsoIOKey>>>(name, new KeyValuePair<string, List<MsoIOKey>>(mappingFileName, keysList)));
+				pairsList.Add(new KeyValuePair<string, KeyValuePair<string, List<MsoIOKey>>>(name, new KeyValuePair<string, List<MsoIOKey>>(generatedSheetName, keysList)));
 			}
 
 			// Execute the resquested function
@@ -233,21 +233,21 @@ namespace OfficeProxy {
 
 				keyToExcelReferenceMaps.Add(page_name, keyToExcelReferenceMap);
 			}
-			string tempDirPath = m_parameterReader.ReadString();
+			string xmlString = m_parameterReader.ReadString();
 
 			// Execute the resquested function
-			MsoIOBool result = (new ExcelUtilities(m_file)).exportExcelMappings(keyToExcelReferenceMaps, tempDirPath);
+			MsoIOBool result = (new ExcelUtilities(m_file)).exportExcelMappings(keyToExcelReferenceMaps, xmlString);
 
 			// Write the result to the output stream: MsoIOBool
 			m_outputWriter.WriteObject(result);
 		}
 
 		private void ShowExcelFile() {
-			// receive a temporary path
-			string tempDirPath = (new ExcelUtilities(m_file)).showExcelFile();
+			// receive the error text
+			string error = (new ExcelUtilities(m_file)).showExcelFile();
 
-			// Write the result to the output stream: string tempDirPath
-			m_outputWriter.WriteString(tempDirPath);
+			// Write the result to the output stream: string error
+			m_outputWriter.WriteString(error);
 		}
 
 		private void SaveAsExcelFile() {
@@ -275,10 +275,10 @@ namespace OfficeProxy {
 
 		private void GetCellDimension() {
 			// Read the parameters from the input stream : TAString
-			string cellName = m_parameterReader.ReadString();
+			string sheetName = m_parameterReader.ReadString();
 
 			// Execute the resquested function
-			MsoIOKey result = (new ExcelUtilities(m_file)).getCellDimension(cellName);
+			MsoIOKey result = (new ExcelUtilities(m_file)).getCellDimension(sheetName);
 
 			// Write the result to the output stream: MsoIOKey result
 			m_outputWriter.WriteObject(result);
@@ -286,11 +286,11 @@ namespace OfficeProxy {
 
 		private void GetMergedCellRowsColumns() {
 			// Read the parameters from the input stream : TAString and MsoIOKey
-			string cellName = m_parameterReader.ReadString();
-			MsoIOKey mergedKeys = m_parameterReader.ReadObject<MsoIOKey>();
+			string sheetName = m_parameterReader.ReadString();
+			MsoIOKey key = m_parameterReader.ReadObject<MsoIOKey>();
 
 			// Execute the resquested function
-			KeyValuePair<int, int> result = (new ExcelUtilities(m_file)).getMergedCellRowsColumns(cellName, mergedKeys);
+			KeyValuePair<int, int> result = (new ExcelUtilities(m_file)).getMergedCellRowsColumns(sheetName, key);
 
 			// Write the result to the output stream: size_t, size_t
 			m_outputWriter.WriteInt(result.Key);

@@ -134,7 +134,7 @@ namespace TalteRo
         public XlWindowView getSheetViewMode(Worksheet worksheet, ref string err)
         {
             // Normal view is returned if the sheet cannot be selected or read.
-            XlWindowView view = XlWindowView.xlNormalView; ;
+            XlWindowView view = XlWindowView.xlNormalView;
             try
             {
                 worksheet.Select();
@@ -406,22 +406,22 @@ namespace TalteRo
         #region Sheet Read
         public bool isRangeInsideTable(Worksheet sheet, Microsoft.Office.Interop.Excel.Range range, Microsoft.Office.Interop.Excel.Range page_range, ref string err)
         {
-            bool flag = false;
+            bool is_inside = false;
             try
             {
-                foreach (ListObject listObject in (ListObjects)sheet.ListObjects)
+                foreach (ListObject listObject in sheet.ListObjects)
                 {
-                    if (isRangeComposite(listObject.Range, range, ref err)) { flag = true; break; }
+                    if (isRangeComposite(listObject.Range, range, ref err)) { is_inside = true; break; }
                 }
             }
             catch (Exception ex) { m_util.error(ex, ref err); }
             finally { }
-            return flag;
+            return is_inside;
         }
 
         public bool isRangeComposite(Microsoft.Office.Interop.Excel.Range boundary_range, Microsoft.Office.Interop.Excel.Range internal_range, ref string err)
         {
-            bool flag = false;
+            bool is_inside = false;
             try
             {
                 // Only the top-left corner of the inner range is tested against the boundary, in
@@ -432,18 +432,18 @@ namespace TalteRo
                     if ((float)internal_range.Left <= (float)boundary_range.Left + (float)boundary_range.Width
                         && (float)internal_range.Top <= (float)boundary_range.Top + (float)boundary_range.Height)
                     {
-                        flag = true;
+                        is_inside = true;
                     }
                 }
             }
             catch (Exception ex) { m_util.error(ex, ref err); }
             finally { }
-            return flag;
+            return is_inside;
         }
 
         public bool isRangeComposite(Microsoft.Office.Interop.Excel.Range boundary_range, float x, float y, ref string err)
         {
-            bool flag = false;
+            bool is_inside = false;
             try
             {
                 // Inclusive test of a point, in points, against the boundary rectangle.
@@ -452,13 +452,13 @@ namespace TalteRo
                     if (x <= (float)boundary_range.Left + (float)boundary_range.Width
                         && y <= (float)boundary_range.Top + (float)boundary_range.Height)
                     {
-                        flag = true;
+                        is_inside = true;
                     }
                 }
             }
             catch (Exception ex) { m_util.error(ex, ref err); }
             finally { }
-            return flag;
+            return is_inside;
         }
 
         public Microsoft.Office.Interop.Excel.Range getSheetContentRange(Worksheet sheet, ref string err)
@@ -561,16 +561,16 @@ namespace TalteRo
 
         private bool matchShape(Microsoft.Office.Interop.Excel.Shape view, MsoIOKey key, ref string err)
         {
-            bool flag = false;
+            bool is_match = false;
             try
             {
                 // Geometry must match exactly as floating-point values; any rounding difference
                 // means no match.
-                flag = (view.Left == key.left() && view.Top == key.top() && view.Width == key.width() && view.Height == key.height());
+                is_match = (view.Left == key.left() && view.Top == key.top() && view.Width == key.width() && view.Height == key.height());
             }
             catch (Exception ex) { m_util.error(ex, ref err); }
             finally { }
-            return flag;
+            return is_match;
         }
 
         public ListObject getTableItem(Worksheet report_sheet, MsoIOKey key, ref string err)
@@ -578,7 +578,7 @@ namespace TalteRo
             ListObject item = null;
             try
             {
-                foreach (ListObject listObject in (ListObjects)report_sheet.ListObjects)
+                foreach (ListObject listObject in report_sheet.ListObjects)
                 {
                     string reference = getTableReference(listObject);
                     // A table matches either by its top-left cell position or by the prefixed

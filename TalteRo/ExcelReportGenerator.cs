@@ -486,8 +486,8 @@ namespace TalteRo
                     float width = m_master.getUtil().toPointX(image_data.displayWidth(), ref error);
                     float height = m_master.getUtil().toPointY(image_data.displayHeight(), ref error);
                     temp_file_path = m_master.getUtil().saveBitmapToFile(image_data, ref error);
-                    Shape effective_picture = null;
-                    // Adds the picture twice and keeps the first one in effective_picture, which
+                    Shape first_picture = null;
+                    // Adds the picture twice and keeps the first one in first_picture, which
                     // is deleted further down, so only the second picture stays on the sheet. If
                     // the loop ran once, no picture would remain.
                     for (int i = 0; i < 2; i++)
@@ -515,10 +515,10 @@ namespace TalteRo
                             picture.LockAspectRatio = MsoTriState.msoTrue;
                             picture.Rotation = image_data.key().rotation();
                         }
-                        // Only the first pass is stored, so effective_picture is always the
+                        // Only the first pass is stored, so first_picture is always the
                         // picture from pass zero, or null if that AddPicture returned null.
                         if (i == 0)
-                            effective_picture = picture;
+                            first_picture = picture;
                     }
                     if (holder != null)
                     {
@@ -527,10 +527,10 @@ namespace TalteRo
                     }
                     // Removes the first of the two pictures added in the loop. The second picture
                     // is never held here and stays on the sheet.
-                    if (effective_picture != null)
+                    if (first_picture != null)
                     {
-                        effective_picture.Delete();
-                        m_master.getUtil().releaseObject(effective_picture);
+                        first_picture.Delete();
+                        m_master.getUtil().releaseObject(first_picture);
                     }
                     if (group != null)
                         m_master.getUtil().releaseObject(group);

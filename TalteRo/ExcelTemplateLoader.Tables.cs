@@ -13,7 +13,7 @@ namespace TalteRo
         {
             try
             {
-                foreach (Microsoft.Office.Interop.Excel.ListObject list_object in (Microsoft.Office.Interop.Excel.ListObjects)worksheet.ListObjects)
+                foreach (Microsoft.Office.Interop.Excel.ListObject list_object in worksheet.ListObjects)
                 {
                     try
                     {

@@ -330,7 +330,7 @@ namespace TalteRo
                 {
                     // GroupItems is a 1-based COM collection, so j runs from 1 to Count inclusive.
                     // The count is read once, before the loop.
-                    for (int i = group.GroupItems.Count, j = 1; j <= i; j++)
+                    for (int count = group.GroupItems.Count, j = 1; j <= count; j++)
                     {
                         MsoIOPlaceholder group_item_placeholder = getShapePlaceholder(group.GroupItems.Item(j), token, ref error);
                         if (group_item_placeholder != null)
@@ -532,7 +532,7 @@ namespace TalteRo
             try
             {
                 // If the z-order cannot be read, the position stays 0.
-                position = (int)placeholder.ZOrderPosition;
+                position = placeholder.ZOrderPosition;
             }
             catch (Exception)
             {

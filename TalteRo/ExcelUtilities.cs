@@ -214,8 +214,7 @@ namespace TalteRo
 						XlWindowView mode = m_master.getSheetViewMode(worksheet, ref err);
 						m_master.switchToNormalMode(worksheet, ref err);
 
-						Dictionary<MsoIOKey, string> dict = pair.Value;
-						foreach (KeyValuePair<MsoIOKey, string> item in dict)
+						foreach (KeyValuePair<MsoIOKey, string> item in pair.Value)
 						{
 							MsoIOKey key = item.Key;
 							string reference = item.Value;
@@ -309,18 +308,16 @@ namespace TalteRo
 						float y = (float)range.Top;
 						float w = (float)range.Width;
 						float h = (float)range.Height;
-						int col = 1, row = 1;
-						int align = 0;
-						string color = "Null";
-						bool italic = false;
-						int shape_type = 100;
-						int origin = 300;
-						bool rotated = false;
+						int row = 1, col = 1;
+						int zorder = 0;
+						string reference = "Null";
+						bool is_pixel = false;
+						MsoIOKey.Origin origin = MsoIOKey.Origin.PREDEFINED;
+						MsoIOKey.Orientation orientation = MsoIOKey.Orientation.HORIZONTAL;
+						bool mappable = false;
 						MsoIOFont font = m_master.getFont(range.Font, range.HorizontalAlignment, ref err);
 
-						// 100 and 300 are cast straight to the enums, so they must stay valid
-						// members of Origin and Orientation.
-						key = new MsoIOKey(type, x, y, w, h, col, row, align, color, italic, (MsoIOKey.Origin)shape_type, (MsoIOKey.Orientation)origin, rotated, font);
+						key = new MsoIOKey(type, x, y, w, h, row, col, zorder, reference, is_pixel, origin, orientation, mappable, font);
 					}
 				}
 
