@@ -100,10 +100,10 @@ namespace OfficeProxy
         {
             // Parameters must be read in the same order and types the caller wrote them, or every
             // later read is misaligned.
-            string _templatesFolder = m_parameterReader.ReadString();
+            string _token = m_parameterReader.ReadString();
 
             PowerPointTemplateLoader _loader = new PowerPointTemplateLoader(m_file);
-            m_outputWriter.WriteObject(_loader.loadTemplate(_templatesFolder));
+            m_outputWriter.WriteObject(_loader.loadTemplate(_token));
         }
 
         private void GetUserTemporaryPath()
@@ -113,25 +113,25 @@ namespace OfficeProxy
 
         private void SaveAsPowerPointFile()
         {
-            // The template path comes before the output file path; swapping the reads swaps the
+            // The output file path comes before the chapter to keep; swapping the reads swaps the
             // meaning.
-            string _pptTemplate = m_parameterReader.ReadString();
-            string _generatedReportFile = m_parameterReader.ReadString();
+            string _saveAsFile = m_parameterReader.ReadString();
+            string _selectedChapter = m_parameterReader.ReadString();
 
             PowerPointUtilities _util = new PowerPointUtilities(m_file, true, false);
-            m_outputWriter.WriteObject(_util.saveAsPowerPointFile(_pptTemplate, _generatedReportFile));
+            m_outputWriter.WriteObject(_util.saveAsPowerPointFile(_saveAsFile, _selectedChapter));
         }
 
         private void ExportMappings()
         {
-            // Wire layout is a count, then per entry a shape name, an inner count and key/value
-            // pairs, then a trailing relative path. For example a count of 2 with inner counts 3
-            // and 1 reads 2 names, 4 keys, 4 values and 1 path.
+            // Wire layout is a count, then per entry a slide name, an inner count and key/value
+            // pairs, then a trailing xml. For example a count of 2 with inner counts 3
+            // and 1 reads 2 names, 4 keys, 4 values and 1 xml.
             Dictionary<string, Dictionary<MsoIOKey, string>> _exportMappings = new Dictionary<string, Dictionary<MsoIOKey, string>>();
             int _size = m_parameterReader.ReadInt();
             for(int i = 0 ; i < _size ; ++i)
             {
-                string _slideShapeName = m_parameterReader.ReadString();
+                string _slideName = m_parameterReader.ReadString();
 
                 Dictionary<MsoIOKey, string> _dictionary = new Dictionary<MsoIOKey, string>();
                 int _dictionarySize = m_parameterReader.ReadInt();
@@ -140,19 +140,19 @@ namespace OfficeProxy
                     MsoIOKey _key = m_parameterReader.ReadObject<MsoIOKey>();
                     string _value = m_parameterReader.ReadString();
                     // Add throws on a repeated key, so the caller must not send duplicate keys
-                    // within one shape.
+                    // within one slide.
                     _dictionary.Add(_key, _value);
                 }
 
-                // A repeated shape name also throws here and aborts the whole request.
-                _exportMappings.Add(_slideShapeName, _dictionary);
+                // A repeated slide name also throws here and aborts the whole request.
+                _exportMappings.Add(_slideName, _dictionary);
             }
-            // The relative path is read only after all mappings, matching the order the caller
+            // The xml is read only after all mappings, matching the order the caller
             // writes.
-            string _relativePath = m_parameterReader.ReadString();
+            string _xml = m_parameterReader.ReadString();
 
             PowerPointUtilities _util = new PowerPointUtilities(m_file, false, false);
-            m_outputWriter.WriteObject(_util.exportMappings(_exportMappings, _relativePath));
+            m_outputWriter.WriteObject(_util.exportMappings(_exportMappings, _xml));
         }
 
         private void WriteParameterXML()
@@ -242,15 +242,13 @@ namespace OfficeProxy
 
         private void WriteGeneratedTableCells()
         {
-            string _slideShapeName = m_parameterReader.ReadString();
-            MsoIOKey _generatedDataKey = m_parameterReader.ReadObject<MsoIOKey>();
+            string _slideName = m_parameterReader.ReadString();
+            MsoIOKey _tableKey = m_parameterReader.ReadObject<MsoIOKey>();
             List<MsoIOPlaceholder> _placeholders = m_parameterReader.ReadList<MsoIOPlaceholder>();
-            // The clearance character arrives as a string, so it may be longer than one character
-            // or empty.
-            string _clearanceChar = m_parameterReader.ReadString();
+            string _tableMappingReference = m_parameterReader.ReadString();
 
             PowerPointReportGenerator _generator = new PowerPointReportGenerator(m_file);
-            m_outputWriter.WriteObject(_generator.writeGeneratedTableCells(_slideShapeName, _generatedDataKey, _placeholders, _clearanceChar));
+            m_outputWriter.WriteObject(_generator.writeGeneratedTableCells(_slideName, _tableKey, _placeholders, _tableMappingReference));
         }
 
         private void WriteGeneratedTable()

@@ -55,12 +55,12 @@ namespace TalteRo {
         public MsoIOBool exportMappings(Dictionary<string, Dictionary<MsoIOKey, string>> range_references, string xml) {//second argument is the xml
             MsoIOBinaryWriter writer = m_communicator.OpenParameterWriter();
             writer.WriteInt(range_references.Count);
-            foreach (KeyValuePair<string, Dictionary<MsoIOKey, string>> pair1 in range_references) {
-                writer.WriteString(pair1.Key);
-                writer.WriteInt(pair1.Value.Count);
-                foreach (KeyValuePair<MsoIOKey, string> pair2 in pair1.Value) {
-                    writer.WriteObject<MsoIOKey>(pair2.Key);
-                    writer.WriteString(pair2.Value);
+            foreach (KeyValuePair<string, Dictionary<MsoIOKey, string>> slide_mappings in range_references) {
+                writer.WriteString(slide_mappings.Key);
+                writer.WriteInt(slide_mappings.Value.Count);
+                foreach (KeyValuePair<MsoIOKey, string> mapping in slide_mappings.Value) {
+                    writer.WriteObject<MsoIOKey>(mapping.Key);
+                    writer.WriteString(mapping.Value);
                 }
             }
             writer.WriteString(xml);

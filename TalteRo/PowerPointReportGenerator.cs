@@ -371,12 +371,12 @@ namespace TalteRo
                 Slide slide = m_private.getSlide(table_data.pageName(), ref error);
                 bool predefinedPlaceholder = table_data.key().origin() == MsoIOKey.Origin.PREDEFINED;
                 Shape placeholder = null;
-                bool isCustomLayoutGroup = false;
+                bool belongs_to_layout = false;
 
                 if (predefinedPlaceholder)
                 {
                     Shape table_group = null;
-                    placeholder = slide != null ? m_private.getShape(slide, table_data.key(), ref table_group, m_private.hasCustomHeaderLayout(slide, ref custom_layout_slide, ref error), ref isCustomLayoutGroup, ref error) : null;
+                    placeholder = slide != null ? m_private.getShape(slide, table_data.key(), ref table_group, m_private.hasCustomHeaderLayout(slide, ref custom_layout_slide, ref error), ref belongs_to_layout, ref error) : null;
 
                     // A grouped placeholder is ungrouped before the table is added, so the
                     // placeholder can be deleted on its own later.
@@ -385,14 +385,14 @@ namespace TalteRo
 
 
                 }
-                // This comes down to: continue when a placeholder was found, or when the key is
-                // not predefined. A predefined key with no matching shape writes nothing.
-                if ((placeholder != null || !predefinedPlaceholder) || (placeholder != null && predefinedPlaceholder))
+                // Continue when a placeholder was found, or when the key is not predefined. A
+                // predefined key with no matching shape writes nothing.
+                if (placeholder != null || !predefinedPlaceholder)
                 {
                     float left = placeholder != null ? placeholder.Left : m_private.getUtil().toPointX(table_data.key().left(), ref error);
                     float top = placeholder != null ? placeholder.Top : m_private.getUtil().toPointY(table_data.key().top(), ref error);
-                    float width = placeholder != null ? placeholder.Width : m_private.getUtil().toPointX((float)table_data.key().width(), ref error);
-                    float height = placeholder != null ? placeholder.Height : m_private.getUtil().toPointY((float)table_data.key().height(), ref error);
+                    float width = placeholder != null ? placeholder.Width : m_private.getUtil().toPointX(table_data.key().width(), ref error);
+                    float height = placeholder != null ? placeholder.Height : m_private.getUtil().toPointY(table_data.key().height(), ref error);
 
                     List<string> headers = table_data.headers();
                     // With no headers the table gets 2 columns. Rows are the value rows, plus one
@@ -405,7 +405,7 @@ namespace TalteRo
                     // When the placeholder lives on the custom layout, the table is added to the
                     // layout's shapes, so it sits on the same layer as the placeholder it
                     // replaces.
-                    Microsoft.Office.Interop.PowerPoint.Shapes slide_shapes = isCustomLayoutGroup ? slide.CustomLayout.Shapes : slide.Shapes;
+                    Microsoft.Office.Interop.PowerPoint.Shapes slide_shapes = belongs_to_layout ? slide.CustomLayout.Shapes : slide.Shapes;
                     Shape new_table_shape = slide_shapes.AddTable(rows, cols, left, top, width, height);
 
                     MsoLineDashStyle cellBorderStyle = MsoLineDashStyle.msoLineSolid;
@@ -502,7 +502,7 @@ namespace TalteRo
                         {
                             int col = 1;
                             foreach (string value in row_values)
-                                writeCellValue((Cell)row.Cells[col++], value, font, cell_border_style, weight, color_rgb, ref error);
+                                writeCellValue(row.Cells[col++], value, font, cell_border_style, weight, color_rgb, ref error);
                         }
                     }
                     new_table_shape.Name = table_data.reference();
@@ -553,8 +553,8 @@ namespace TalteRo
                     // recursively, so the placeholder inside is reachable. Failures are ignored
                     // and leave the group as it is.
                     var shapes = group.Ungroup();
-                    var num = shapes.Count;
-                    for (int i = 1; i <= num; i++)
+                    var count = shapes.Count;
+                    for (int i = 1; i <= count; i++)
                     {
                         Shape shape = shapes[i];
                         if (shape.Type == MsoShapeType.msoGroup) // Ungroup() function is not complete
@@ -575,9 +575,9 @@ namespace TalteRo
                 {
                     bool predefinedPlaceholder = image_data.key().origin() == MsoIOKey.Origin.PREDEFINED;
                     Shape image_group = null;
-                    bool isCustomLayoutGroup = false;
+                    bool belongs_to_layout = false;
 
-                    Shape placeholder = predefinedPlaceholder ? m_private.getShape(slide, image_data.key(), ref image_group, m_private.hasCustomHeaderLayout(slide, ref custom_layout_slide, ref error), ref isCustomLayoutGroup, ref error) : null;
+                    Shape placeholder = predefinedPlaceholder ? m_private.getShape(slide, image_data.key(), ref image_group, m_private.hasCustomHeaderLayout(slide, ref custom_layout_slide, ref error), ref belongs_to_layout, ref error) : null;
                     if ((placeholder != null && predefinedPlaceholder) || !predefinedPlaceholder)
                     {
                         if (image_group != null)
@@ -587,20 +587,20 @@ namespace TalteRo
                         float top = placeholder != null ? placeholder.Top : m_private.getUtil().toPointY(image_data.key().top(), ref error);
                         // The size comes from the image's display size and never from the
                         // placeholder. Only the position follows the placeholder.
-                        float width = m_private.getUtil().toPointX((float)image_data.displayWidth(), ref error);
-                        float height = m_private.getUtil().toPointY((float)image_data.displayHeight(), ref error);
+                        float width = m_private.getUtil().toPointX(image_data.displayWidth(), ref error);
+                        float height = m_private.getUtil().toPointY(image_data.displayHeight(), ref error);
 
                         path = m_private.getUtil().saveBitmapToFile(image_data, ref error);
 
-                        Shape shapeAtZindex = null;
+                        Shape first_picture = null;
                         // Two identical pictures are added on purpose. The first one is kept in
-                        // shapeAtZindex and deleted afterwards, and the second one stays. Removing
+                        // first_picture and deleted afterwards, and the second one stays. Removing
                         // the loop would leave a picture whose rotation may not apply when the
                         // placeholder was rotated.
                         for (int i = 0; i < 2; i++) // workaround - set to predefined reference, to set rotation, if placeholder rotation is not 0 (bug in powerpoint api?)
                         {
 
-                            Microsoft.Office.Interop.PowerPoint.Shapes slide_shapes = isCustomLayoutGroup ? slide.CustomLayout.Shapes : slide.Shapes;
+                            Microsoft.Office.Interop.PowerPoint.Shapes slide_shapes = belongs_to_layout ? slide.CustomLayout.Shapes : slide.Shapes;
                             Shape new_picture = slide_shapes.AddPicture(path, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoTrue, left, top, width, height);
 
                             if (new_picture != null)
@@ -628,7 +628,7 @@ namespace TalteRo
 
                             if (i == 0)
                             {
-                                shapeAtZindex = new_picture;
+                                first_picture = new_picture;
                             }
                         }
 
@@ -639,10 +639,10 @@ namespace TalteRo
                         }
                         // Deletes the first of the two pictures; the second keeps the name,
                         // position, rotation and z-order.
-                        if (shapeAtZindex != null) // workaround
+                        if (first_picture != null) // workaround
                         {
-                            shapeAtZindex.Delete();
-                            m_private.getUtil().releaseObject(shapeAtZindex);// workaround
+                            first_picture.Delete();
+                            m_private.getUtil().releaseObject(first_picture);// workaround
                         }
                     }
                     m_private.getUtil().releaseObject(slide);

@@ -41,13 +41,13 @@ namespace TalteRo
                 // Carried across slides: after a slide with a header layout, the next slide's
                 // shapes are fetched without header shapes, so shared header content is collected
                 // once.
-                bool is_master_slide = false;
+                bool previous_had_header_layout = false;
                 foreach (Slide slide in slides)
                 {
                     // Hidden slides are skipped: no page and no exported image.
-                    if ((int)slide.SlideShowTransition.Hidden == (int)Microsoft.Office.Core.MsoTriState.msoFalse)
+                    if (slide.SlideShowTransition.Hidden == MsoTriState.msoFalse)
                     {
-                        MsoIOPage page = loadSlide(slide, token, ref is_master_slide);
+                        MsoIOPage page = loadSlide(slide, token, ref previous_had_header_layout);
                         page_collection.addPage(page);
                         // Export errors go into the local error string, which is attached to the
                         // collection at the end and never to a page.
@@ -75,7 +75,7 @@ namespace TalteRo
         }
 
         //============================================================================
-        private MsoIOPage loadSlide(Slide slide, string token, ref bool is_master_slide)
+        private MsoIOPage loadSlide(Slide slide, string token, ref bool previous_had_header_layout)
         {
             string error = null;
             // The page keeps the slide name and its section name; the section lookup error is
@@ -87,10 +87,10 @@ namespace TalteRo
                 bool has_available_header_layout = m_private.containsHeaderLayout(slide, ref error);
                 // Header-layout shapes are requested only when this slide has them and the
                 // previous loaded slide did not.
-                List<Microsoft.Office.Interop.PowerPoint.Shape> shapes = m_private.getShapes(slide, !is_master_slide ? has_available_header_layout : false, ref error);
+                List<Microsoft.Office.Interop.PowerPoint.Shape> shapes = m_private.getShapes(slide, !previous_had_header_layout ? has_available_header_layout : false, ref error);
                 // Remembered for the next slide, so two header-layout slides in a row do not both
                 // include header shapes.
-                is_master_slide = has_available_header_layout;
+                previous_had_header_layout = has_available_header_layout;
 
                 foreach (Microsoft.Office.Interop.PowerPoint.Shape shape in shapes)
                 {
@@ -244,18 +244,18 @@ namespace TalteRo
             try
             {
                 // Shapes without a text frame are treated as horizontal.
-                MsoIOKey.Orientation orientation = (MsoIOKey.Orientation)(shape.HasTextFrame == MsoTriState.msoTrue ? (int)m_private.getUtil().getOrientation(shape.TextFrame.Orientation) : (int)MsoIOKey.Orientation.HORIZONTAL);
+                MsoIOKey.Orientation orientation = shape.HasTextFrame == MsoTriState.msoTrue ? m_private.getUtil().getOrientation(shape.TextFrame.Orientation) : MsoIOKey.Orientation.HORIZONTAL;
 
                 // Fallback values are used when reading the shape name fails.
                 string reference = "Name";
-                bool tags = true;
+                bool mappable = true;
                 try
                 {
                     // Cells always use the reference "Name" and are always tagged, since a cell's
                     // own name is not its mapping reference.
                     reference = type == MsoIOKey.Type.CEL ? "Name" : shape.Name;
-                    // A shape is tagged only when its name does not contain the token.
-                    tags = type == MsoIOKey.Type.CEL ? true : !shape.Name.Contains(token);
+                    // A shape is mappable only when its name does not contain the token.
+                    mappable = type == MsoIOKey.Type.CEL ? true : !shape.Name.Contains(token);
                 }
                 catch (Exception)
                 {
@@ -273,7 +273,7 @@ namespace TalteRo
                     font = m_private.getFont(tf.TextRange.Font, (int)tf.TextRange.ParagraphFormat.Alignment, ref error);
 
                 // Cells are built with rotation false, so their rotation is always 0.
-                key = new MsoIOKey(type, shape.Left, shape.Top, shape.Width, shape.Height, rotation ? shape.Rotation : 0, row, col, getZorderPosition(shape), reference, false, MsoIOKey.Origin.PREDEFINED, orientation, tags, font);
+                key = new MsoIOKey(type, shape.Left, shape.Top, shape.Width, shape.Height, rotation ? shape.Rotation : 0, row, col, getZorderPosition(shape), reference, false, MsoIOKey.Origin.PREDEFINED, orientation, mappable, font);
             }
             catch (Exception e)
             {

@@ -276,12 +276,12 @@ namespace TalteRo
 			bool ret = false;
 			try
 			{
-				foreach (CustomXMLPart tmp in xmlParams)
+				foreach (CustomXMLPart part in xmlParams)
 				{
 					// Pour eviter d' aajouter des options supplementaires si elles modifees
-					if (tmp.XML.Contains("AutoFormMappingParameters"))
+					if (part.XML.Contains("AutoFormMappingParameters"))
 					{
-						tmp.Delete();
+						part.Delete();
 					}
 				}
 
