@@ -44,7 +44,7 @@ namespace TalteRo
                     }
                     catch (Exception e)
                     {
-                        // A table whose header cell holds no text is recorded and skipped.
+                        // A table whose header cell holds a value other than text is recorded and skipped.
                         m_master.getUtil().error(e, ref error);
                     }
                     m_master.getUtil().releaseObject(list_object);
